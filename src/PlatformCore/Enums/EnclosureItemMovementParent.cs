@@ -1,0 +1,8 @@
+namespace QUADATO.Harness.PlatformCore.Enums
+{
+    public enum EnclosureItemMovementParent
+    {
+        Enclosure,
+        MountingPanel
+    }
+}

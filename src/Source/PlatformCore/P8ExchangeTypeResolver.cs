@@ -1,0 +1,33 @@
+using QUADATO.Harness.Common.Exceptions;
+using QUADATO.Harness.Core.Exceptions;
+using QUADATO.Harness.PlatformCore.Enums;
+using QUADATO.Harness.PlatformCore.P8Types;
+
+namespace QUADATO.Harness.PlatformCore
+{
+    /// <summary>
+    /// Resolves P8 exchange file type wrapper accordign to the file endining.
+    /// </summary>
+    public static class P8ExchangeTypeResolver
+    {
+        public static P8ExchangeFileType GetType(string filePath)
+        {
+            var dot = ".";
+
+            if (filePath.EndsWith(dot + "hpdex"))
+            {
+                return P8ExchangeFileType.XmlHpdexFile;
+            }
+            else if (filePath.EndsWith(dot + "elk") ||
+                     filePath.EndsWith(dot + "ell"))
+            {
+                return P8ExchangeFileType.P8Project;
+            }
+            else
+            {
+                return P8ExchangeFileType.Undefined;
+            }
+
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using QUADATO.Harness.Core.Settings;
+
+namespace QUADATO.Harness.PlatformCore
+{
+    public class P8Separators
+    {
+        public static readonly string BeforeDevice = Settings.Settings.Global.P8ProjectSeparators.BeforeDevice;
+
+        public const string PageFullDTSeparator = "-";
+
+        public static readonly string BetweenDeviceAndPin =
+            Settings.Settings.Global.P8ProjectSeparators.SeparatorBetweenDeviceAndPin;
+
+        public static readonly string InFullPinName =
+            Settings.Settings.Global.P8ProjectSeparators.SeparatorInFullPinName;
+
+        public const string InP8ObjectId = "/";
+
+        public static readonly string InConnectionDesignationProperty =
+            Settings.Settings.Global.P8ProjectSeparators.SeparatorInConnectionDesignationProperty;
+
+        public const string PropertyNameIndexSeparator = "_";
+
+
+        public static readonly char[] StructureIdentifiers = new[] { '=', '+' };
+        public static string GetNameWithoutStructure(string fullName)
+        {
+            var lastIndexOfAny = fullName.LastIndexOfAny(StructureIdentifiers);
+            lastIndexOfAny = Math.Max(lastIndexOfAny, fullName.IndexOf(PageFullDTSeparator, StringComparison.InvariantCulture));
+            if (lastIndexOfAny > 0)
+            {
+                return fullName.Substring(lastIndexOfAny);
+            }
+            return fullName;
+        }
+    }
+}
