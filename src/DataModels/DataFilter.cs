@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using QUADATO.Harness.Common.Extensions;
 using QUADATO.Harness.Core.Collections;
-using QUADATO.Harness.PlatformCore.AppExtensions;
 using QUADATO.Harness.PlatformCore.Enums;
 using QUADATO.Harness.PlatformCore.P8Objects;
 using QUADATO.Harness.PlatformCore.ProjectImport;

@@ -4,7 +4,6 @@ using QUADATO.Harness.Common.Extensions;
 using QUADATO.Harness.Core.LibEntities;
 using QUADATO.Harness.PlatformCore.ImportParser;
 using QUADATO.Harness.PlatformCore.P8Objects;
-using QUADATO.Harness.PlatformCore.Utils;
 using Function = Quadato.EplApi.DataModel.Function;
 using Properties = Quadato.EplApi.DataModel.Properties;
 

@@ -1,7 +1,6 @@
 using System.Linq;
 using QUADATO.Harness.Common.Extensions;
 using QUADATO.Harness.PlatformCore.P8Objects;
-using QUADATO.Harness.PlatformCore.Utils;
 
 namespace QUADATO.Harness.PlatformCore.PlatformApi
 {

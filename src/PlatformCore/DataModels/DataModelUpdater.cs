@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using QUADATO.Harness.Common.Extensions;
-using QUADATO.Harness.Common.Logging;
-using QUADATO.Harness.PlatformCore.Data.Status;
 using QUADATO.Harness.PlatformCore.DataModels.Extensions;
 using QUADATO.Harness.PlatformCore.DataModels.Interfaces;
 using QUADATO.Harness.PlatformCore.P8Objects;

@@ -4,10 +4,6 @@ using QUADATO.Harness.Core.LibEntities;
 using QUADATO.Harness.Core.LibEntities.Enums;
 using QUADATO.Harness.PlatformCore.Enums;
 using QUADATO.Harness.PlatformCore.P8Objects;
-using QUADATO.Harness.Core.ECAD.Resources;
-using QUADATO.Harness.PlatformCore.Resources;
-using QUADATO.Harness.PlatformCore.Routing.Comparers;
-using QUADATO.Harness.PlatformCore.Routing.Resolvers;
 
 namespace QUADATO.Harness.PlatformCore.DataModels
 {

@@ -5,6 +5,10 @@ using QUADATO.Harness.PlatformCore.P8Objects;
 using QUADATO.Harness.PlatformCore.PlatformApi;
 using Quadato.EplApi.DataModel;
 using System.Linq;
+using Function = QUADATO.Harness.PlatformCore.P8Objects.Function;
+using Connection = QUADATO.Harness.PlatformCore.P8Objects.Connection;
+using MergedFunction = QUADATO.Harness.PlatformCore.P8Objects.MergedFunction;
+using MergedConnection = QUADATO.Harness.PlatformCore.P8Objects.MergedConnection;
 
 namespace QUADATO.Harness.PlatformCore.Extensions
 {

@@ -4,14 +4,9 @@ using QUADATO.Harness.Common.Extensions;
 using QUADATO.Harness.Common.Persistence;
 using QUADATO.Harness.Core.Extensions;
 using QUADATO.Harness.Core.LibEntities;
-using QUADATO.Harness.Core.LibEntities.Interfaces;
-using QUADATO.Harness.Core.SecondaryEntities.Interfaces;
-using QUADATO.Harness.PlatformBridge.Core;
-using QUADATO.Harness.PlatformBridge.Core.Interfaces;
 using QUADATO.Harness.PlatformCore.DataModels;
 using QUADATO.Harness.PlatformCore.P8Objects;
 using QUADATO.Harness.PlatformCore.ProjectImport;
-using QUADATO.Harness.PlatformCore.Utils;
 using Connection = QUADATO.Harness.PlatformCore.P8Objects.Connection;
 
 namespace QUADATO.Harness.PlatformCore.PlatformData

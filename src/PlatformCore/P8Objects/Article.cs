@@ -50,7 +50,7 @@ namespace QUADATO.Harness.PlatformCore.P8Objects
         private Article(string persistentId) : base(persistentId) { }
 
 
-        public static Article FromP8Article(ArticleReference artRef)
+        public static Article FromP8Article(Quadato.EplApi.DataModel.ArticleReference artRef)
         {
             var result = new Article();
             var art = artRef.Article;

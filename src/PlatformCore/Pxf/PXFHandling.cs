@@ -1,9 +1,7 @@
 using System.Windows.Media.Media3D;
 using System.Linq;
-using QUADATO.Harness.PlatformCore.MathLib;
 using QUADATO.Harness.PlatformCore.P8Objects;
 using QUADATO.Harness.PlatformCore.XmlElements;
-using QUADATO.Harness.PlatformCore.Definitions;
 using QUADATO.Harness.PlatformCore.FunctionDefinitions.Generated;
 using QUADATO.Harness.Common;
 

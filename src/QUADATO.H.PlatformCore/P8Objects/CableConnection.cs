@@ -1,6 +1,5 @@
 using QUADATO.Harness.Common.Extensions;
 using QUADATO.Harness.Common.Persistence;
-using QUADATO.Harness.Core.Harness;
 
 
 namespace QUADATO.Harness.PlatformCore.P8Objects

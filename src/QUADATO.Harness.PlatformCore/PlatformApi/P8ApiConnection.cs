@@ -10,6 +10,7 @@ using QUADATO.Harness.PlatformCore.Extensions;
 using Page = Quadato.EplApi.DataModel.Page;
 using Connection = Quadato.EplApi.DataModel.Connection;
 using MergedConnection = Quadato.EplApi.DataModel.MergedConnection;
+using ArticleReference = Quadato.EplApi.DataModel.ArticleReference;
 
 namespace QUADATO.Harness.PlatformCore.PlatformApi
 {

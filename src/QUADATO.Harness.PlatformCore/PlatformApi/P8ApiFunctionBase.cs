@@ -7,6 +7,7 @@ using QUADATO.Harness.Common;
 using QUADATO.Harness.PlatformCore.P8Objects;
 using QUADATO.Harness.PlatformCore.Extensions;
 using Function = Quadato.EplApi.DataModel.Function;
+using ArticleReference = Quadato.EplApi.DataModel.ArticleReference;
 
 namespace QUADATO.Harness.PlatformCore.PlatformApi
 {

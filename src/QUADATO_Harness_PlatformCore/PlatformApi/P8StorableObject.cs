@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using QUADATO.Harness.Common.Extensions;
 using MultiLangString = QUADATO.Harness.Core.MultiLanguage.MultiLangString;
+using ArticleReference = Quadato.EplApi.DataModel.ArticleReference;
 
 namespace QUADATO.Harness.PlatformCore.PlatformApi
 {

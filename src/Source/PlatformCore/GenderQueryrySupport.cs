@@ -1,8 +1,6 @@
-using QUADATO.Harness.Common.Exceptions;
 using QUADATO.Harness.Common;
 using QUADATO.Harness.Common.Extensions;
 using QUADATO.Harness.Core.Collections;
-using QUADATO.Harness.Core.Exceptions;
 using QUADATO.Harness.Core.LibEntities.Enums;
 using QUADATO.Harness.PlatformCore.Enums;
 using System.Collections.Generic;

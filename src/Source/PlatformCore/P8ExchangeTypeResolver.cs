@@ -1,7 +1,4 @@
-using QUADATO.Harness.Common.Exceptions;
-using QUADATO.Harness.Core.Exceptions;
 using QUADATO.Harness.PlatformCore.Enums;
-using QUADATO.Harness.PlatformCore.P8Types;
 
 namespace QUADATO.Harness.PlatformCore
 {

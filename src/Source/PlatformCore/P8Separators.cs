@@ -5,20 +5,20 @@ namespace QUADATO.Harness.PlatformCore
 {
     public class P8Separators
     {
-        public static readonly string BeforeDevice = Settings.Settings.Global.P8ProjectSeparators.BeforeDevice;
+        public static readonly string BeforeDevice = Settings.Global.P8ProjectSeparators.BeforeDevice;
 
         public const string PageFullDTSeparator = "-";
 
         public static readonly string BetweenDeviceAndPin =
-            Settings.Settings.Global.P8ProjectSeparators.SeparatorBetweenDeviceAndPin;
+            Settings.Global.P8ProjectSeparators.SeparatorBetweenDeviceAndPin;
 
         public static readonly string InFullPinName =
-            Settings.Settings.Global.P8ProjectSeparators.SeparatorInFullPinName;
+            Settings.Global.P8ProjectSeparators.SeparatorInFullPinName;
 
         public const string InP8ObjectId = "/";
 
         public static readonly string InConnectionDesignationProperty =
-            Settings.Settings.Global.P8ProjectSeparators.SeparatorInConnectionDesignationProperty;
+            Settings.Global.P8ProjectSeparators.SeparatorInConnectionDesignationProperty;
 
         public const string PropertyNameIndexSeparator = "_";
 

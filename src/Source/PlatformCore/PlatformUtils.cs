@@ -1,51 +1,24 @@
 using System;
-using Quadato.EplApi.Starter;
 using System.Collections.Generic;
+using System.Linq;
 using QUADATO.Harness.PlatformCore.Enums;
 using System.IO;
 using System.Windows.Forms;
 using Application = System.Windows.Forms.Application;
 using System.Windows;
-using QUADATO.Harness.PlatformCore.Views;
 using Quadato.EplApi.DataModel;
 using Quadato.EplApi.DataModel.EObjects;
-using Quadato.EplApi.HEServices;
-using Quadato.EplApi.Ioc;
-using QUADATO.Harness.Common.IO.FileSystem;
-using QUADATO.Harness.Common.Logger;
-using QUADATO.Harness.Common.P8Magic;
-using QUADATO.Harness.Common.P8Magic.Extensions;
 using QUADATO.Harness.Core;
-using QUADATO.Harness.Core.Collections.SpaceTree;
-using QUADATO.Harness.Core.Defaults.Orientation;
-using QUADATO.Harness.Core.Exceptions;
 using QUADATO.Harness.Core.LibEntities;
 using QUADATO.Harness.Core.LibEntities.Enums;
-using QUADATO.Harness.Core.PlatformGeometry.Extensions;
-using QUADATO.Harness.Core.PlatformGeometry.P8;
-using QUADATO.Harness.Core.PlatformGeometry.P8.LibEntities;
-using QUADATO.Harness.Core.PlatformGeometry.P8.Model;
-using QUADATO.Harness.Core.Reporting;
 using QUADATO.Harness.Core.Settings;
-using QUADATO.Harness.Core.Settings.SettingsData;
-using QUADATO.Harness.Extension;
-using QUADATO.Harness.IO.DAL;
 using QUADATO.Harness.MathLib;
 using QUADATO.Harness.PlatformCore;
 using QUADATO.Harness.PlatformCore.P8Objects;
-using QUADATO.Harness.PlatformCore.P8Types;
-using QUADATO.Harness.PlatformCore.Reporting;
-using ColumnStructure = QUADATO.Harness.Core.Settings.SettingsData.ColumnStructure;
 using QUADATO.Harness.Common;
-using QUADATO.Harness.Common.Exceptions;
 using QUADATO.Harness.Common.Extensions;
 using QUADATO.Harness.Common.IoC;
-using QUADATO.Harness.Core.Plugins;
 using QUADATO.Harness.PlatformBridge.Core.PlatformUtils;
-using QUADATO.Harness.PlatformBridge.Core.PlatformUtils.PhysicalDevice;
-using QUADATO.Harness.PlatformCore.Enums.Cable;
-using QUADATO.Harness.PlatformCore.Properties;
-using static QUADATO.Harness.PlatformCore.Enums.UtilityValueOrientation;
 
 namespace QUADATO.Harness.PlatformCore
 {
@@ -55,6 +28,40 @@ namespace QUADATO.Harness.PlatformCore
 
         public static readonly Version LeastSupportedVersion = new Version(2, 9, 0);
         public static readonly Version FirstGreaterUnsupportedVersion = new Version(2, 10);
+
+        /// <summary>
+        /// The Bin folders of the supported platform installations under ProgramFiles\QUADATO\variant\version,
+        /// by the priority of the variants and the newest version first.
+        /// </summary>
+        public static IEnumerable<string> GetQuadatoBinPaths()
+        {
+            var installations = new List<QuadatoPathData>();
+            var programFiles = Environment.GetEnvironmentVariable("ProgramFiles");
+            foreach (var variant in QuadatoVariants.Values)
+            {
+                var variantPath = Path.Combine(programFiles ?? string.Empty, "QUADATO", variant);
+                if (programFiles == null || !Directory.Exists(variantPath))
+                {
+                    continue;
+                }
+
+                foreach (var versionPath in Directory.GetDirectories(variantPath))
+                {
+                    var version = TryParseVersion(Path.GetFileName(versionPath));
+                    var binPath = Path.Combine(versionPath, "Bin");
+                    if (version != null && version >= LeastSupportedVersion && version < FirstGreaterUnsupportedVersion && Directory.Exists(binPath))
+                    {
+                        installations.Add(new QuadatoPathData(version, binPath, variant));
+                    }
+                }
+            }
+
+            SortOrderByPriorities(installations, QuadatoVariants.Values.ToList());
+            return installations.GroupBy(i => i.QuadatoVariant)
+                .SelectMany(g => g.OrderByDescending(i => i.Version))
+                .Select(i => i.Path)
+                .ToList();
+        }
 
 
         private static void SortOrderByPriorities(

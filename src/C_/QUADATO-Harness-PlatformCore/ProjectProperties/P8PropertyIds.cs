@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using QUADATO.Harness.Common.Extensions;
 using QUADATO.Harness.Core.Extensions;
-using QUADATO.Harness.Core.Persistence;
 
 namespace QUADATO.Harness.PlatformCore.ProjectProperties
 {

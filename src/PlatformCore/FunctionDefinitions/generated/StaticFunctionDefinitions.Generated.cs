@@ -1,7 +1,5 @@
 using QUADATO.Harness.PlatformCore.Enums;
-using QUADATO.Harness.PlatformCore.Resources;
 using QUADATO.Harness.PlatformCore.Extensions;
-using QUADATO.Harness.PlatformCore.Utils;
 
 
 namespace QUADATO.Harness.PlatformCore.FunctionDefinitions.Generated

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using System.Xml.Serialization;
 using QUADATO.Harness.API.PlatformBridge.Core;
 using QUADATO.Harness.Common;

@@ -56,7 +56,7 @@ namespace QUADATO.Harness.PlatformCore.P8Objects
                 .Default(o => ProPanelGeometryCategory.Unset);
         }
 
-        private static readonly Point3D PointZero = new Point3D(0, 0, 0);
+        private static Point3D PointZero => new Point3D(0, 0, 0);
 
         [Serialized("absTrans")]
         protected Matrix4 _absoluteTransformation;

@@ -47,7 +47,7 @@ namespace QUADATO.Harness.PlatformCore.P8Objects
         private void GetArticles(Function3D source)
         {
             _articles = _articles ?? new ArticleList();
-            ArticleReference[] articleReferences = null;
+            Quadato.EplApi.DataModel.ArticleReference[] articleReferences = null;
 
             try
             {
@@ -55,9 +55,9 @@ namespace QUADATO.Harness.PlatformCore.P8Objects
             }
             catch (Exception)
             {
-                articleReferences = new ArticleReference[0];
+                articleReferences = new Quadato.EplApi.DataModel.ArticleReference[0];
             }
-            foreach (ArticleReference articleReference in articleReferences)
+            foreach (Quadato.EplApi.DataModel.ArticleReference articleReference in articleReferences)
             {
                 Article article = Article.FromP8Article(articleReference);
                 _articles.Add(article);

@@ -1,6 +1,4 @@
 using QUADATO.Harness.PlatformCore.FunctionDefinitions.Generated;
-using QUADATO.Harness.PlatformCore.PlatformWrappers;
-using QUADATO.Harness.PlatformCore.UUIDconvertor;
 using System;
 using System.Data;
 using System.Linq;

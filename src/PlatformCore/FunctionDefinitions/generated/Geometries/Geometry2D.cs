@@ -1,12 +1,9 @@
 using QUADATO.Harness.IO;
-using QUADATO.Harness.IO.Extensions;
 using QUADATO.Harness.Common;
 using System.Xml.Linq;
 using QUADATO.Harness.Common.Extensions;
-using QUADATO.Harness.Logging;
 using QUADATO.Harness.MathLib;
 using System.Xml.Serialization;
-using QUADATO.Harness.PlatformCore.XMLDeserialization;
 
 namespace QUADATO.Harness.PlatformCore.FunctionDefinitions.Generated
 {

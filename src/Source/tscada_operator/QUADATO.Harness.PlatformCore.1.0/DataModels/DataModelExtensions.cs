@@ -8,7 +8,7 @@ using System.Linq;
 using Core.LibEntities;
 using Enums;
 using Harness.Core.Extensions;
-using Interfaces;
+using PlatformCore.Interfaces;
 using P8Objects;
 
 /// <summary>

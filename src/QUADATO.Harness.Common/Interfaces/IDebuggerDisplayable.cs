@@ -1,0 +1,7 @@
+namespace QUADATO.Harness.Common.Interfaces
+{
+    public interface IDebuggerDisplayable
+    {
+        string DebuggerDisplay { get; }
+    }
+}

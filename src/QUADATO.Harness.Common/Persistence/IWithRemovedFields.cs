@@ -1,0 +1,7 @@
+namespace QUADATO.Harness.Common.Persistence
+{
+    public interface IWithRemovedFields
+    {
+        IVersionDeserializer RemovedFieldHandler { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace QUADATO.Harness.Common.Persistence.Serialization
+{
+    public enum SerializeFormat
+    {
+        Serializer
+    }
+}

@@ -1,0 +1,10 @@
+namespace QUADATO.Harness.Core.LibEntities.Enums
+{
+    public enum Gender
+    {
+        NoGender,
+        Male,
+        Female,
+        Hermaphrodite
+    }
+}
