@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using QUADATO.Harness.Core.Library;
+using QUADATO.Harness.PlatformCore.PlatformApi;
+using Xunit;
+
+namespace QUADATO.Harness.PlatformCore.Tests
+{
+    // The bridge, its server and the ProgramFiles variable are process-wide: these tests run one after another
+    [Collection("Platform bridge")]
+    public class PlatformBridgeTests : IDisposable
+    {
+        private readonly string _programFiles = Path.Combine(Path.GetTempPath(), "pf-" + Guid.NewGuid());
+        private readonly string _binPath;
+        private readonly string _oldProgramFiles = Environment.GetEnvironmentVariable("ProgramFiles");
+        private readonly List<string> _log = new List<string>();
+        private readonly TraceListener _listener;
+
+        public PlatformBridgeTests()
+        {
+            _binPath = CreateInstallation("Electric P8", "2.9.2");
+            Environment.SetEnvironmentVariable("ProgramFiles", _programFiles);
+            Api.SetQuadatoBinPath(_binPath);
+            _listener = new LogListener(_log);
+            Trace.Listeners.Add(_listener);
+        }
+
+        public void Dispose()
+        {
+            Trace.Listeners.Remove(_listener);
+            Environment.SetEnvironmentVariable("ProgramFiles", _oldProgramFiles);
+            Directory.Delete(_programFiles, true);
+        }
+
+        private static PlatformBridgeApi Api => PlatformBridgeApi.Instance;
+
+        private string CreateInstallation(string variant, string version)
+        {
+            string bin = Path.Combine(_programFiles, "QUADATO", variant, version, "Bin");
+            Directory.CreateDirectory(bin);
+            return bin;
+        }
+
+        [Fact]
+        public void ChangesThePartsLibraryAndReadsItBack()
+        {
+            Assert.True(Api.ChangeLibrary("srv1", "lib1", null, null));
+            var library = Api.GetActiveQuadatoLibrary();
+            Assert.Equal(("srv1", "lib1", SqlAuthenticationType.SqlWindowsAuthentication, null), (library.ServerPath, library.DatabaseName, library.AuthenticationType, library.UserName));
+
+            Assert.True(Api.ChangeLibrary("srv2", "lib2", "user", "secret"));
+            library = Api.GetActiveQuadatoLibrary();
+            Assert.Equal(("srv2", "lib2", SqlAuthenticationType.SqlAuthentication, "user", "secret"),
+                (library.ServerPath, library.DatabaseName, library.AuthenticationType, library.UserName, library.Password));
+
+            Assert.True(Api.ChangeLibraryWithConnectionString("Data Source=srv3;Initial Catalog=lib3;Integrated Security=True"));
+            library = Api.GetActiveQuadatoLibrary();
+            Assert.Equal(("srv3", "lib3", "Data Source=srv3;Initial Catalog=lib3;Integrated Security=True"), (library.ServerPath, library.DatabaseName, library.ConnectionString));
+            Assert.False(Api.ChangeLibraryWithConnectionString(""));
+        }
+
+        [Fact]
+        public void AnActionOfAPartSwitchesToItsLibraryForTheCallAndBackAfterwards()
+        {
+            string exportDir = Directory.CreateDirectory(Path.Combine(_programFiles, "export")).FullName;
+            Api.ChangeLibrary("home", "lib", "user", "secret");
+            var other = new Connection { ServerPath = "other", DatabaseName = "parts", AuthenticationType = SqlAuthenticationType.SqlWindowsAuthentication };
+
+            Assert.True(Api.GetStepOfAPart("P-1", "1", exportDir, "part", other));
+
+            Assert.Contains(_log, l => l.Contains("Trying to change QUADATO library to other.parts with Windows authentication."));
+            Assert.Contains(_log, l => l.Contains("Changing QUADATO library back to home.lib using username user."));
+            var library = Api.GetActiveQuadatoLibrary();
+            Assert.Equal(("home", "lib", "user"), (library.ServerPath, library.DatabaseName, library.UserName));
+            Assert.Contains("PRODUCT('P-1 1'", File.ReadAllText(Path.Combine(exportDir, "part.stp")));
+
+            // with SQL authentication the credentials go along; a library given by connection string is restored by it
+            Api.ChangeLibraryWithConnectionString("Data Source=home;Initial Catalog=lib;User ID=u;Password=p");
+            other = new Connection { ServerPath = "other", DatabaseName = "parts", AuthenticationType = SqlAuthenticationType.SqlAuthentication, UserName = "u2", Password = "p2" };
+            Assert.True(Api.GetStepOfAPart("P-1", "1", exportDir, "part", other));
+            Assert.Contains(_log, l => l.Contains("Trying to change QUADATO library to other.parts with username u2."));
+            Assert.Contains(_log, l => l.Contains("Changing QUADATO library back to home.lib using connection string."));
+            Assert.Equal("Data Source=home;Initial Catalog=lib;User ID=u;Password=p", Api.GetActiveQuadatoLibrary().ConnectionString);
+        }
+
+        [Fact]
+        public void StepExportsFailForAMissingFolderAndWithoutThePlatform()
+        {
+            string exportDir = Directory.CreateDirectory(Path.Combine(_programFiles, "steps")).FullName;
+            Assert.False(Api.GetStepOfAPart("P-1", "1", Path.Combine(exportDir, "missing"), "part", null));
+            Assert.Contains(_log, l => l.Contains("does not exist"));
+
+            var steps = Api.GetEnclosureSteps("project", "space", new[] { "17/1", "17/2" }, exportDir, true);
+            Assert.Equal(new[] { "17/1", "17/2" }, steps.Keys.ToArray());
+            Assert.True(steps.Values.All(files => files.Count == 1 && File.Exists(files[0])));
+            Assert.Equal(2, steps.Values.SelectMany(f => f).Distinct().Count());
+
+            Environment.SetEnvironmentVariable("ProgramFiles", Path.Combine(_programFiles, "none"));
+            Assert.False(Api.IsP8Available);
+            Assert.False(Api.GetStepOfAPart("P-1", "1", exportDir, "part", null));
+            Assert.Null(Api.GetLocalConnectionPoints(_binPath));
+            Assert.Null(Api.ReadQuadatoMacro("P-1", "1", _binPath, null));
+        }
+
+        [Fact]
+        public void TellsThePlatformFacts()
+        {
+            Assert.True(Api.IsP8Available);
+            Assert.True(Api.IsConnected);
+            Api.SetQuadatoBinPath(Path.Combine(_programFiles, "missing"));
+            Assert.False(Api.IsConnected);
+            Assert.Empty(Api.GetPathMap());
+            Api.SetQuadatoBinPath(_binPath);
+
+            var pathMap = Api.GetPathMap();
+            Assert.Equal(_binPath, pathMap["$(BIN)"]);
+
+            var categories = Api.GetEnumValuesAndNames("DocumentType");
+            Assert.Contains(Tuple.Create(1, "Circuit"), categories);
+            Assert.Empty(Api.GetEnumValuesAndNames("NoSuchEnum"));
+
+            string tempDir = PlatformBridgeApi.GetTempDirWithinTempDir();
+            Assert.True(Directory.Exists(tempDir));
+            Assert.Equal(PlatformBridgeApi.GetTempDir(), Path.GetDirectoryName(tempDir));
+        }
+
+        [Fact]
+        public void FindsOnlySupportedInstallations()
+        {
+            Directory.Delete(Path.Combine(_programFiles, "QUADATO"), true);
+            CreateInstallation("Electric P8", "2.10.0");
+            CreateInstallation("Pro Panel", "2.8.9");
+            Assert.False(Api.IsP8Available);
+
+            CreateInstallation("Pro Panel", "2.9.1");
+            CreateInstallation("Electric P8", "2.9.0");
+            CreateInstallation("Electric P8", "2.9.5");
+            Assert.True(Api.IsP8Available);
+            Assert.Equal(new[] { "Electric P8/2.9.5", "Electric P8/2.9.0", "Pro Panel/2.9.1" },
+                PlatformUtils.GetQuadatoBinPaths().Select(p => Path.GetFileName(Path.GetDirectoryName(Path.GetDirectoryName(p))) + "/" + Path.GetFileName(Path.GetDirectoryName(p))));
+        }
+
+        private class LogListener : TraceListener
+        {
+            private readonly List<string> _lines;
+
+            public LogListener(List<string> lines)
+            {
+                _lines = lines;
+            }
+
+            public override void Write(string message) => WriteLine(message);
+
+            public override void WriteLine(string message)
+            {
+                lock (_lines)
+                {
+                    _lines.Add(message);
+                }
+            }
+        }
+    }
+}
