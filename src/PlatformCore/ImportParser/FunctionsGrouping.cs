@@ -389,7 +389,7 @@ namespace QUADATO.Harness.PlatformCore.ImportParser
             {
                 var blackboxDesignation = blackbox.FullDt;
 
-                var blackboxParents = allParents.Where(parent =>
+                var blackboxParents = allParents.Where(parent => parent != (Function) blackbox.Parent &&
                         DeviceTagIsComplementToRadical(blackboxDesignation, parent.FullDt))
                     .ToList();
 
