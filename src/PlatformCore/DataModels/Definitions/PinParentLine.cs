@@ -44,7 +44,7 @@ namespace QUADATO.Harness.PlatformCore.DataModels
         public PinParentLineReferenceList(int capacity) : base(capacity) { }
         public PinParentLineReferenceList(IEnumerable<PinParentLineReference> references) : base(references) { }
 
-        public void Add(PinParentLine line) => Add((PinParentLineReference)line);
+        public void Add(PinParentLine line) => base.Add((PinParentLineReference)line);
     }
 
 }
