@@ -51,7 +51,7 @@ namespace QUADATO.Harness.PlatformCore.Tests
             Assert.All(strip.Children, t => Assert.Same(strip, (Function)t.Parent));
             var twoLevels = strip.Children[0];
             Assert.Equal(new[] { "17/31", "17/32" }, Ids(twoLevels.Children));
-            Assert.Equal(new Dictionary<string, string> { { "1", "1" }, { "2", "2" } }, twoLevels.TerminalLevelDesignations);
+            Assert.Equal(new Dictionary<string, string> { { "1", "1" }, { "2", "1" } }, twoLevels.TerminalLevelDesignations);
             Assert.Equal("TERM-2L", twoLevels.PartNumber);
             Assert.Equal(new[] { "17/33" }, Ids(strip.Children[1].Children));
             Assert.Equal(new[] { "RAIL-35 Accessories" }, Parts(strip));
@@ -79,13 +79,12 @@ namespace QUADATO.Harness.PlatformCore.Tests
         {
             Assert.Equal(new[] { "18/1", "18/2", "18/3" }, Ids(Project.Connections));
 
-            // found by the object ids of its ends
+            // found by the object ids of its ends: the target is level 2 of a terminal whose levels have the same name
             var direct = Project.Connections[0];
             Assert.IsNotType<CableConnection>(direct);
             Assert.Same(Find("17/11"), direct.SourceConnectionEnd.Function.GetReference());
             Assert.Equal("", direct.SourceConnectionEnd.ConnectionPointDesignation);
-            Assert.Same(Find("17/31"), direct.TargetConnectionEnd.Function.GetReference());
-            Assert.Equal("2", direct.TargetConnectionEnd.ConnectionPointDesignation);
+            Assert.Same(Find("17/32"), direct.TargetConnectionEnd.Function.GetReference());
             Assert.Equal("5 mm", direct.SourceConnectionEnd.StrippingLength);
             Assert.Equal("L1", direct.ConnectionDesignation);
 
