@@ -89,7 +89,7 @@ namespace QUADATO.Harness.PlatformCore.PlatformData
             P8PanelDataModels.EmptyIfNull().ForEach(l =>
                                                               {
                                                                   l.GetParentReferenceContainer().SetMatchingReferences(dataModelsWithPersistentId);
-                                                                  l.GetChildrenReferencesContainer().SetMatchingReferences(dataModelsWithPersistentId);
+                                                                  l.GetChildrenReferencesContainer()?.SetMatchingReferences(dataModelsWithPersistentId);
                                                               });
         }
 
