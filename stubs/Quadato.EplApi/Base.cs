@@ -4,10 +4,6 @@ namespace Quadato.EplApi.Base
     /// <summary>A mutable 3D point of doubles.</summary>
     public class PointD3D
     {
-        public PointD3D()
-        {
-        }
-
         public PointD3D(double x, double y, double z)
         {
             X = x;
@@ -33,11 +29,6 @@ namespace Quadato.EplApi.Base
         }
 
         public string GetAsString()
-        {
-            return _text;
-        }
-
-        public override string ToString()
         {
             return _text;
         }

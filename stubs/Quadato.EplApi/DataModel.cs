@@ -8,21 +8,8 @@ namespace Quadato.EplApi.DataModel
     /// <summary>The type of a page (and of a manual placement); the numbers are those of the project's PageType.</summary>
     public enum DocumentType
     {
-        Undefined = 0,
         Circuit = 1,
-        CircuitSingleLine = 2,
-        Overview = 3,
-        CableLayout = 4,
-        Graphics = 7,
         PanelLayout = 8,
-        TerminalDiagram = 9,
-        ModelView = 40,
-        Topology = 43,
-        Frame = -1,
-        Symbol = -5,
-        PanelLayout3D = -8,
-        Macro = -11,
-        Functional = -12,
     }
 
     public class Project
@@ -32,15 +19,6 @@ namespace Quadato.EplApi.DataModel
 
     public class Page
     {
-        public Page()
-        {
-        }
-
-        public Page(DocumentType pageType)
-        {
-            PageType = pageType;
-        }
-
         public DocumentType PageType { get; set; }
     }
 
@@ -51,9 +29,8 @@ namespace Quadato.EplApi.DataModel
     public class StorableObject
     {
         private readonly PropertyList _properties;
-        private Project _project = new Project();
 
-        public StorableObject() : this(new PropertyList())
+        protected StorableObject() : this(new PropertyList())
         {
         }
 
@@ -74,11 +51,7 @@ namespace Quadato.EplApi.DataModel
         /// <summary>Last part of the string identifier.</summary>
         public int ChangeCounter { get; set; }
 
-        public Project Project
-        {
-            get => _project;
-            set => _project = value;
-        }
+        public Project Project { get; set; } = new Project();
 
         /// <summary>"database/type/object/change", e.g. "1/17/4711/0".</summary>
         public string ToStringIdentifier()
@@ -116,15 +89,6 @@ namespace Quadato.EplApi.DataModel
 
     public class Pin
     {
-        public Pin()
-        {
-        }
-
-        public Pin(string name)
-        {
-            Name = name;
-        }
-
         public string Name { get; set; }
     }
 
@@ -252,18 +216,12 @@ namespace Quadato.EplApi.DataModel
     /// <summary>Connections that are one logical connection (drawn more than once).</summary>
     public class MergedConnection : StorableObject
     {
-        private Connection[] _mergedObjects;
-
-        public MergedConnection(params Connection[] connections)
+        private MergedConnection(Connection[] connections)
         {
-            _mergedObjects = connections ?? new Connection[0];
+            MergedObjects = connections;
         }
 
-        public Connection[] MergedObjects
-        {
-            get => _mergedObjects;
-            set => _mergedObjects = value ?? new Connection[0];
-        }
+        public Connection[] MergedObjects { get; }
 
         /// <summary>
         /// Groups the connections that join the same two objects at the same pins (in either direction);
@@ -316,8 +274,6 @@ namespace Quadato.EplApi.DataModel
     /// <summary>A function together with its other representations (2D and 3D).</summary>
     public class MergedFunction : StorableObject
     {
-        private StorableObject[] _mergedObjects;
-
         /// <summary>Merges the function with its <see cref="Function.CrossReferencedObjectsAll"/>.</summary>
         public MergedFunction(Function function)
         {
@@ -334,14 +290,10 @@ namespace Quadato.EplApi.DataModel
                 }
             }
 
-            _mergedObjects = objects.ToArray();
+            MergedObjects = objects.ToArray();
         }
 
-        public StorableObject[] MergedObjects
-        {
-            get => _mergedObjects;
-            set => _mergedObjects = value ?? new StorableObject[0];
-        }
+        public StorableObject[] MergedObjects { get; }
     }
 }
 

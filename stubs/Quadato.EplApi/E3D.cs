@@ -55,10 +55,6 @@ namespace Quadato.EplApi.DataModel.E3D
         private double _boxSizeZ;
         private Placement3DCorners _corners = new Placement3DCorners();
 
-        public Placement3D() : this(new PropertyList())
-        {
-        }
-
         protected Placement3D(PropertyList properties) : base(properties)
         {
         }

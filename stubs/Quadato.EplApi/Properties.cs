@@ -27,11 +27,6 @@ namespace Quadato.EplApi.DataModel
         {
             return Id;
         }
-
-        public override string ToString()
-        {
-            return Id.ToString(CultureInfo.InvariantCulture);
-        }
     }
 
     /// <summary>The ids of the platform's properties, grouped as the platform groups them.</summary>
@@ -132,12 +127,10 @@ namespace Quadato.EplApi.DataModel
         {
         }
 
-        public PropertyValue(object value)
+        private PropertyValue(object value)
         {
-            _value = value is PropertyValue other ? other._value : value;
+            _value = value;
         }
-
-        public object Value => _value;
 
         public bool IsEmpty => _value == null || ToString().Length == 0;
 
@@ -157,10 +150,8 @@ namespace Quadato.EplApi.DataModel
                     }
 
                     return double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var parsedNumber) && parsedNumber != 0;
-                case Base.MultiLangString _:
-                    return new PropertyValue(ToString()).ToBool();
                 default:
-                    return ToDouble() != 0;
+                    return Convert.ToDouble(_value, CultureInfo.InvariantCulture) != 0;
             }
         }
 
@@ -170,41 +161,17 @@ namespace Quadato.EplApi.DataModel
             {
                 case null:
                     return 0;
-                case int i:
-                    return i;
-                case bool b:
-                    return b ? 1 : 0;
                 case string s:
-                    s = s.Trim();
-                    if (int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out var parsedInt))
+                    if (int.TryParse(s.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out var parsedInt))
                     {
                         return parsedInt;
                     }
 
-                    if (bool.TryParse(s, out var parsedBool))
-                    {
-                        return parsedBool ? 1 : 0;
-                    }
-
-                    return double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var parsedNumber)
+                    return double.TryParse(s.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out var parsedNumber)
                         ? (int)parsedNumber
                         : 0;
-                case Base.MultiLangString _:
-                    return new PropertyValue(ToString()).ToInt();
                 default:
-                    return (int)ToDouble();
-            }
-        }
-
-        private double ToDouble()
-        {
-            try
-            {
-                return Convert.ToDouble(_value, CultureInfo.InvariantCulture);
-            }
-            catch (Exception)
-            {
-                return 0;
+                    return (int)Convert.ToDouble(_value, CultureInfo.InvariantCulture);
             }
         }
 
@@ -296,11 +263,6 @@ namespace Quadato.EplApi.DataModel
         public PropertyValue get_Property(AnyPropertyId id)
         {
             return this[id];
-        }
-
-        public void Remove(AnyPropertyId id)
-        {
-            _values.Remove(id);
         }
     }
 
