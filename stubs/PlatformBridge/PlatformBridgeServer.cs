@@ -107,12 +107,26 @@ namespace QUADATO.Harness.API.PlatformBridge.Core
                 objects.Harnesses = objects.Harnesses ?? new List<Function>();
                 objects.Functions = objects.Functions ?? new List<Function>();
                 objects.ParentFunctions = objects.ParentFunctions ?? new List<Function>();
-                objects.ArtificialFunctions = objects.ArtificialFunctions ?? new List<Function>();
+                objects.ArtificialFunctions = objects.ArtificialFunctions ?? GetArtificialFunctions(objects.ParentFunctions);
                 objects.Connections = objects.Connections ?? new List<Connection>();
                 objects.Functions3D = objects.Functions3D ?? new HpDFunction3DList();
             }
 
             return objects;
+        }
+
+        // The parents that the grouping made up, wherever they stand in the tree of devices
+        private static List<Function> GetArtificialFunctions(List<Function> parentFunctions)
+        {
+            var functions = new List<Function>();
+            void Collect(Function function)
+            {
+                functions.Add(function);
+                function.Children?.ForEach(Collect);
+            }
+
+            parentFunctions.ForEach(Collect);
+            return functions.Where(f => f.FullObjectId.IsArtificial).Distinct().ToList();
         }
 
         private static Message WriteProject(Dictionary<string, string> parameters, Func<string, object> read)

@@ -4,6 +4,10 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using QUADATO.Harness.Core.Library;
+using QUADATO.Harness.PlatformCore.ImportParser;
+using QUADATO.Harness.PlatformCore.P8Objects;
+using Connection = QUADATO.Harness.PlatformCore.P8Objects.Connection;
+using LibraryConnection = QUADATO.Harness.Core.Library.Connection;
 using QUADATO.Harness.PlatformCore.PlatformApi;
 using Xunit;
 
@@ -45,6 +49,38 @@ namespace QUADATO.Harness.PlatformCore.Tests
         }
 
         [Fact]
+        public void ImportsAnExchangeFileThroughTheBridgeAsTheDirectImportDoes()
+        {
+            var tempFiles = Directory.GetFiles(Path.GetTempPath(), "*.tmp");
+            string project = HpdexTestProject.Create();
+
+            var imported = Api.LoadPlatformProjectData(project, false);
+
+            Assert.Equal(Describe(new P8ImportParser().LoadPlatformProjectData(project)), Describe(imported));
+            var functions = imported.GetAllSupportedFunctionsAndConnections().OfType<Function>().ToList();
+            Assert.All(functions, f => Assert.All(f.Children, child => Assert.Same(f, (Function)child.Parent)));
+            Assert.All(imported.Connections, c => Assert.Contains((Function)c.SourceConnectionEnd.Function, functions));
+            Assert.All(imported.Connections.OfType<CableConnection>(), c => Assert.Contains((Function)c.CableDefinition, imported.Functions));
+            Assert.DoesNotContain(Directory.GetFiles(Path.GetTempPath(), "*.tmp").Except(tempFiles), f => File.ReadAllText(f).Contains(nameof(PlatformObjects)));
+
+            Assert.Equal(new[] { "H1", "H2" }, Api.LoadImportFilter(project).Harnesses);
+
+            // a project that cannot be read: the bridge's message is logged, and no dialog blocks
+            Assert.Null(Api.LoadPlatformProjectData(project + ".missing", false));
+            Assert.Contains(_log, l => l.Contains("could not be read"));
+            Api.SetQuadatoBinPath(null);
+            Assert.Null(Api.LoadImportFilter(project));
+            Assert.Contains(_log, l => l.Contains("Failed to get import filter from Platform (The platform bridge is not connected"));
+        }
+
+        private static IEnumerable<string> Describe(PlatformObjects objects)
+        {
+            return objects.GetAllSupportedFunctionsAndConnections().Select(o => o is Function f
+                ? $"{f.FullObjectId} {f.FullDt} parent {((Function)f.Parent)?.FullObjectId} children {string.Join(",", f.Children.Select(c => c.FullObjectId))}"
+                : $"{o.FullObjectId} {o.FullName} {((Connection)o).SourceConnectionEnd.ComposeFullName()} {((Connection)o).TargetConnectionEnd.ComposeFullName()} {((Function)(o as CableConnection)?.CableDefinition)?.FullObjectId}");
+        }
+
+        [Fact]
         public void ChangesThePartsLibraryAndReadsItBack()
         {
             Assert.True(Api.ChangeLibrary("srv1", "lib1", null, null));
@@ -67,7 +103,7 @@ namespace QUADATO.Harness.PlatformCore.Tests
         {
             string exportDir = Directory.CreateDirectory(Path.Combine(_programFiles, "export")).FullName;
             Api.ChangeLibrary("home", "lib", "user", "secret");
-            var other = new Connection { ServerPath = "other", DatabaseName = "parts", AuthenticationType = SqlAuthenticationType.SqlWindowsAuthentication };
+            var other = new LibraryConnection { ServerPath = "other", DatabaseName = "parts", AuthenticationType = SqlAuthenticationType.SqlWindowsAuthentication };
 
             Assert.True(Api.GetStepOfAPart("P-1", "1", exportDir, "part", other));
 
@@ -79,7 +115,7 @@ namespace QUADATO.Harness.PlatformCore.Tests
 
             // with SQL authentication the credentials go along; a library given by connection string is restored by it
             Api.ChangeLibraryWithConnectionString("Data Source=home;Initial Catalog=lib;User ID=u;Password=p");
-            other = new Connection { ServerPath = "other", DatabaseName = "parts", AuthenticationType = SqlAuthenticationType.SqlAuthentication, UserName = "u2", Password = "p2" };
+            other = new LibraryConnection { ServerPath = "other", DatabaseName = "parts", AuthenticationType = SqlAuthenticationType.SqlAuthentication, UserName = "u2", Password = "p2" };
             Assert.True(Api.GetStepOfAPart("P-1", "1", exportDir, "part", other));
             Assert.Contains(_log, l => l.Contains("Trying to change QUADATO library to other.parts with username u2."));
             Assert.Contains(_log, l => l.Contains("Changing QUADATO library back to home.lib using connection string."));
@@ -87,8 +123,14 @@ namespace QUADATO.Harness.PlatformCore.Tests
         }
 
         [Fact]
-        public void StepExportsFailForAMissingFolderAndWithoutThePlatform()
+        public void ReadsMacrosAndExportsStepsUnlessAFolderOrThePlatformIsMissing()
         {
+            string macro = Path.Combine(_programFiles, "X1.ema");
+            File.WriteAllText(macro, "macro");
+            Assert.Equal("X1", Api.ReadQuadatoMacro("P-1", "1", macro, null).Name);
+            Assert.Equal("X1", Api.GetLocalConnectionPoints(macro).Name);
+            Assert.Null(Api.GetLocalConnectionPoints(macro + ".missing"));
+
             string exportDir = Directory.CreateDirectory(Path.Combine(_programFiles, "steps")).FullName;
             Assert.False(Api.GetStepOfAPart("P-1", "1", Path.Combine(exportDir, "missing"), "part", null));
             Assert.Contains(_log, l => l.Contains("does not exist"));
