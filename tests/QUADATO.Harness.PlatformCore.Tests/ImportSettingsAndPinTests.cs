@@ -115,7 +115,7 @@ namespace QUADATO.Harness.PlatformCore.Tests
             function.PinProperties.Add(new PinID("3", "X1", "", "1", "b"));
 
             Assert.Equal(new[] { new PinID("3", "X1", "", "1", "a"), new PinID("3", "X1", "", "1", "b") }, pin.GetPinIDs());
-            Assert.True(pin.GetPinIDs().Any(function.PinProperties.Contains));
+            Assert.Contains(pin.GetPinIDs(), function.PinProperties.Contains);
             Assert.Equal("X1-3-a", pin.ComposePlatformLikeFullPinNameUnique("-"));
             Assert.Equal("X1-3-b", pin.ComposePlatformLikeFullPinNameUnique("-", "b"));
             string separator = Core.Settings.Settings.Global.P8ProjectSeparators.SeparatorInConnectionDesignationProperty;

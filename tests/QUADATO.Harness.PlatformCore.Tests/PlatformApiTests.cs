@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using Quadato.EplApi.DataModel;
 using Quadato.EplApi.DataModel.E3D;
@@ -263,8 +264,9 @@ namespace QUADATO.Harness.PlatformCore.Tests
             {
                 plug, space, new RoutingSegment { Parent = space }, cabinet, new RoutingAccessory { Parent = cabinet }, innerCabinet
             };
-            var log = new LogListener();
-            Trace.Listeners.Add(log);
+            var log = new StringWriter();
+            var listener = new TextWriterTraceListener(log);
+            Trace.Listeners.Add(listener);
             Function function;
             try
             {
@@ -272,7 +274,8 @@ namespace QUADATO.Harness.PlatformCore.Tests
             }
             finally
             {
-                Trace.Listeners.Remove(log);
+                listener.Flush();
+                Trace.Listeners.Remove(listener);
             }
 
             var placements = function.Associated3DFunctions.Select(r => r.GetReference()).ToList();
@@ -285,7 +288,7 @@ namespace QUADATO.Harness.PlatformCore.Tests
             if (Type.GetType("Mono.Runtime") != null)
             {
                 Assert.Equal(2, placements.Count);
-                Assert.Contains("PresentationCore", log.Text);
+                Assert.Contains("PresentationCore", log.ToString());
             }
             else
             {
@@ -333,15 +336,6 @@ namespace QUADATO.Harness.PlatformCore.Tests
                 StartPin = new Pin { Name = startPin },
                 EndPin = new Pin { Name = endPin }
             };
-        }
-
-        private class LogListener : TraceListener
-        {
-            public string Text { get; private set; } = string.Empty;
-
-            public override void Write(string message) => Text += message;
-
-            public override void WriteLine(string message) => Text += message + "\n";
         }
     }
 }

@@ -20,7 +20,7 @@ namespace QUADATO.Harness.PlatformCore.Tests
         private readonly string _programFiles = Path.Combine(Path.GetTempPath(), "pf-" + Guid.NewGuid());
         private readonly string _binPath;
         private readonly string _oldProgramFiles = Environment.GetEnvironmentVariable("ProgramFiles");
-        private readonly List<string> _log = new List<string>();
+        private readonly StringWriter _log = new StringWriter();
         private readonly TraceListener _listener;
 
         public PlatformBridgeTests()
@@ -28,7 +28,7 @@ namespace QUADATO.Harness.PlatformCore.Tests
             _binPath = CreateInstallation("Electric P8", "2.9.2");
             Environment.SetEnvironmentVariable("ProgramFiles", _programFiles);
             Api.SetQuadatoBinPath(_binPath);
-            _listener = new LogListener(_log);
+            _listener = new TextWriterTraceListener(_log);
             Trace.Listeners.Add(_listener);
         }
 
@@ -67,10 +67,10 @@ namespace QUADATO.Harness.PlatformCore.Tests
 
             // a project that cannot be read: the bridge's message is logged, and no dialog blocks
             Assert.Null(Api.LoadPlatformProjectData(project + ".missing", false));
-            Assert.Contains(_log, l => l.Contains("could not be read"));
+            Assert.Contains("could not be read", Log);
             Api.SetQuadatoBinPath(null);
             Assert.Null(Api.LoadImportFilter(project));
-            Assert.Contains(_log, l => l.Contains("Failed to get import filter from Platform (The platform bridge is not connected"));
+            Assert.Contains("Failed to get import filter from Platform (The platform bridge is not connected", Log);
         }
 
         private static IEnumerable<string> Describe(PlatformObjects objects)
@@ -107,8 +107,8 @@ namespace QUADATO.Harness.PlatformCore.Tests
 
             Assert.True(Api.GetStepOfAPart("P-1", "1", exportDir, "part", other));
 
-            Assert.Contains(_log, l => l.Contains("Trying to change QUADATO library to other.parts with Windows authentication."));
-            Assert.Contains(_log, l => l.Contains("Changing QUADATO library back to home.lib using username user."));
+            Assert.Contains("Trying to change QUADATO library to other.parts with Windows authentication.", Log);
+            Assert.Contains("Changing QUADATO library back to home.lib using username user.", Log);
             var library = Api.GetActiveQuadatoLibrary();
             Assert.Equal(("home", "lib", "user"), (library.ServerPath, library.DatabaseName, library.UserName));
             Assert.Contains("PRODUCT('P-1 1'", File.ReadAllText(Path.Combine(exportDir, "part.stp")));
@@ -117,8 +117,8 @@ namespace QUADATO.Harness.PlatformCore.Tests
             Api.ChangeLibraryWithConnectionString("Data Source=home;Initial Catalog=lib;User ID=u;Password=p");
             other = new LibraryConnection { ServerPath = "other", DatabaseName = "parts", AuthenticationType = SqlAuthenticationType.SqlAuthentication, UserName = "u2", Password = "p2" };
             Assert.True(Api.GetStepOfAPart("P-1", "1", exportDir, "part", other));
-            Assert.Contains(_log, l => l.Contains("Trying to change QUADATO library to other.parts with username u2."));
-            Assert.Contains(_log, l => l.Contains("Changing QUADATO library back to home.lib using connection string."));
+            Assert.Contains("Trying to change QUADATO library to other.parts with username u2.", Log);
+            Assert.Contains("Changing QUADATO library back to home.lib using connection string.", Log);
             Assert.Equal("Data Source=home;Initial Catalog=lib;User ID=u;Password=p", Api.GetActiveQuadatoLibrary().ConnectionString);
         }
 
@@ -133,7 +133,7 @@ namespace QUADATO.Harness.PlatformCore.Tests
 
             string exportDir = Directory.CreateDirectory(Path.Combine(_programFiles, "steps")).FullName;
             Assert.False(Api.GetStepOfAPart("P-1", "1", Path.Combine(exportDir, "missing"), "part", null));
-            Assert.Contains(_log, l => l.Contains("does not exist"));
+            Assert.Contains("does not exist", Log);
 
             var steps = Api.GetEnclosureSteps("project", "space", new[] { "17/1", "17/2" }, exportDir, true);
             Assert.Equal(new[] { "17/1", "17/2" }, steps.Keys.ToArray());
@@ -185,23 +185,13 @@ namespace QUADATO.Harness.PlatformCore.Tests
                 PlatformUtils.GetQuadatoBinPaths().Select(p => Path.GetFileName(Path.GetDirectoryName(Path.GetDirectoryName(p))) + "/" + Path.GetFileName(Path.GetDirectoryName(p))));
         }
 
-        private class LogListener : TraceListener
+
+        private string Log
         {
-            private readonly List<string> _lines;
-
-            public LogListener(List<string> lines)
+            get
             {
-                _lines = lines;
-            }
-
-            public override void Write(string message) => WriteLine(message);
-
-            public override void WriteLine(string message)
-            {
-                lock (_lines)
-                {
-                    _lines.Add(message);
-                }
+                _listener.Flush();
+                return _log.ToString();
             }
         }
     }
