@@ -76,7 +76,7 @@ namespace QUADATO.Harness.PlatformCore.DataModels
 
             var ceasedLine = oldDataModel.GetCeasedLine(occurrenceId, newDataModelParent);
 
-            newDataModelParent?.AddChildrenLine(ceasedLine);
+            AddLineChildToParent(ceasedLine, newDataModelParent);
 
             _usedBaseLines.Add(oldDataModel, ceasedLine);
 
