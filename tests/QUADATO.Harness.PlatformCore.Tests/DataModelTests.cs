@@ -65,9 +65,9 @@ namespace QUADATO.Harness.PlatformCore.Tests
         [Fact]
         public void AdaptBuildsTheLineTree()
         {
-            // the connector's seal gets a harness GUID, and a third article a GUID that carries the id of pin 2:b
-            var lines = DataModelProject.Lines(DataModelProject.Load(devices => devices.Replace(
-                "P20102_2=\"2\"", "P20102_2=\"2\" P20358_2=\"G-SEAL\" P20100_3=\"CONTACT-F\" P20904_3=\"1\" P20358_3=\"G1#@2@b@0\"")));
+            // the connector's seal gets a harness GUID, two more accessories GUIDs that carry the id of pin 2:b and of a pin that does not exist
+            var lines = DataModelProject.Lines(DataModelProject.Load(devices => devices.Replace("P20102_2=\"2\"", "P20102_2=\"2\" P20358_2=\"G-SEAL\" " +
+                "P20100_3=\"CONTACT-F\" P20904_3=\"1\" P20358_3=\"G1#@2@b@0\" P20100_4=\"CONTACT-X\" P20904_4=\"1\" P20358_4=\"G2#@7@@0\"")));
 
             // the harness line holds what belongs to its harness
             var connector = Line<FunctionLine>(lines, "=H1-X1");
@@ -78,10 +78,10 @@ namespace QUADATO.Harness.PlatformCore.Tests
 
             // a function line: its main article, its accessories (one line per piece, only the first keeps the GUID),
             // a pin parent line with pin lines named by pin type, pin accessories from the pins' parts and by the pin id in a GUID
-            Assert.Equal(new[] { "MainArticleLine CON-3P", "AccessoryLine SEAL-3P", "AccessoryLine SEAL-3P", "PinParentLine Connection points" },
+            Assert.Equal(new[] { "MainArticleLine CON-3P", "AccessoryLine SEAL-3P", "AccessoryLine SEAL-3P", "AccessoryLine CONTACT-X", "PinParentLine Connection points" },
                 Describe(connector.GetChildrenLines()));
             Assert.Equal(ImportType.Connector, connector.GetMainArticleLine().ImportType);
-            var seals = connector.GetChildrenLines().OfType<AccessoryLine>().ToList();
+            var seals = connector.GetChildrenLines().OfType<AccessoryLine>().Where(line => line.GetName() == "SEAL-3P").ToList();
             Assert.Equal(new[] { "0 G-SEAL", "1 " }, seals.Select(seal => seal.QuantityIndex + " " + seal.HarnessProDGuid));
             var pins = connector.GetChildrenLines().OfType<PinParentLine>().Single().GetChildrenLines().ToList();
             Assert.Equal(new[] { "PinLine 1", "PinLine 2:a", "PinLine 2:b" }, Describe(pins));
