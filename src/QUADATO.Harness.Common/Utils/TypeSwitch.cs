@@ -14,11 +14,6 @@ namespace QUADATO.Harness.Common.Utils
         /// <summary>Matches values whose runtime type is exactly <typeparamref name="T"/>.</summary>
         public TypeSwitch Case<T>(Action<T> action)
         {
-            if (action == null)
-            {
-                throw new ArgumentNullException(nameof(action));
-            }
-
             _cases.Add((value => value != null && value.GetType() == typeof(T), value => action((T)value)));
             return this;
         }
@@ -29,11 +24,6 @@ namespace QUADATO.Harness.Common.Utils
         /// </summary>
         public TypeSwitch CaseIs<T>(Action<T> action, bool matchNull = false)
         {
-            if (action == null)
-            {
-                throw new ArgumentNullException(nameof(action));
-            }
-
             _cases.Add((value => value is T || (matchNull && value == null), value => action(value is T typed ? typed : default)));
             return this;
         }

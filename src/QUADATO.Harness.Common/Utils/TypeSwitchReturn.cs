@@ -17,11 +17,6 @@ namespace QUADATO.Harness.Common.Utils
         /// <summary>Matches values whose runtime type is exactly <typeparamref name="T"/>.</summary>
         public TypeSwitchReturn<TResult> Case<T>(Func<T, TResult> func)
         {
-            if (func == null)
-            {
-                throw new ArgumentNullException(nameof(func));
-            }
-
             _cases.Add((value => value != null && value.GetType() == typeof(T), value => func((T)value)));
             return this;
         }
@@ -32,18 +27,13 @@ namespace QUADATO.Harness.Common.Utils
         /// </summary>
         public TypeSwitchReturn<TResult> CaseIs<T>(Func<T, TResult> func, bool matchNull = false)
         {
-            if (func == null)
-            {
-                throw new ArgumentNullException(nameof(func));
-            }
-
             _cases.Add((value => value is T || (matchNull && value == null), value => func(value is T typed ? typed : default)));
             return this;
         }
 
         public TypeSwitchReturn<TResult> Default(Func<object, TResult> func)
         {
-            _default = func ?? throw new ArgumentNullException(nameof(func));
+            _default = func;
             return this;
         }
 

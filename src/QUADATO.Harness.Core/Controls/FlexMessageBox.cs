@@ -1,8 +1,6 @@
-using System;
-using System.Diagnostics;
-using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
+using QUADATO.Harness.Common;
 
 namespace QUADATO.Harness.Core.Controls
 {
@@ -14,26 +12,16 @@ namespace QUADATO.Harness.Core.Controls
     {
         public enum Type
         {
-            Info,
-            Warning,
             Error
         }
 
         public static void ShowText(Type type, string text)
         {
-            Trace.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture)
-                            + " [" + type + "] " + text);
+            Log.WriteLine(type.ToString(), text);
 
-            try
+            if (IsMessageLoopRunning())
             {
-                if (IsMessageLoopRunning())
-                {
-                    ShowBox(type, text);
-                }
-            }
-            catch (Exception e)
-            {
-                Trace.WriteLine("Message box could not be shown: " + e.Message);
+                ShowBox(text);
             }
         }
 
@@ -45,19 +33,9 @@ namespace QUADATO.Harness.Core.Controls
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void ShowBox(Type type, string text)
+        private static void ShowBox(string text)
         {
-            MessageBox.Show(text, ApplicationInfo.ApplicationName, MessageBoxButtons.OK, GetIcon(type));
-        }
-
-        private static MessageBoxIcon GetIcon(Type type)
-        {
-            switch (type)
-            {
-                case Type.Error: return MessageBoxIcon.Error;
-                case Type.Warning: return MessageBoxIcon.Warning;
-                default: return MessageBoxIcon.Information;
-            }
+            MessageBox.Show(text, ApplicationInfo.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
 }
