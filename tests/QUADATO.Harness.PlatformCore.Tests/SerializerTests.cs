@@ -46,13 +46,13 @@ namespace QUADATO.Harness.PlatformCore.Tests
                 Wire = new Connection { FullDt = "=A+B-X1:1", ConnectionDesignation = "wire1", PageType = PageType.Circuit },
                 CableWire = new CableConnection { ConnectionNumber = "BK", FullObjectId = new FullObjectId(18, 77) },
                 Space = new HpDLayoutSpace(),
-                Item = new HpDEnclosureItem { MainHandlePosition = new Point3(1, 2.5f, float.NaN) }
+                Item = new HpDEnclosureItem { MainHandlePosition = new Point3(1 / 3f, 2.5f, float.NaN) }
             };
             p.Device.FullObjectId = new FullObjectId(17, 42);
             p.Device.FunctionText = new MultiLangString("de_DE@Stecker;en_US@Plug;", ';');
             p.Device.TerminalLevelDesignations.Add("1", "L1");
             p.Device.MainArticle.PartNumber = "CONN-4";
-            p.Device.MainArticle.SubsetLength = new ValueHolder(1.5, "m");
+            p.Device.MainArticle.SubsetLength = new ValueHolder(0.84551240822557006, "m");
             p.Device.Associated3DFunctions.Add(p.Item);
             p.Pin = new Function { FullDt = "=A+B-X1", FunctionCategory = 101, Parent = p.Device };
             p.Pin.PinProperties.Add(new PinID("1", "X1", "", "2", "a"));
@@ -102,13 +102,15 @@ namespace QUADATO.Harness.PlatformCore.Tests
             Assert.Equal(project.Device.FunctionText.GetCurrent(), device.FunctionText.GetCurrent());
             Assert.Equal("L1", device.TerminalLevelDesignations["1"]);
             Assert.Equal("CONN-4", device.MainArticle.PartNumber);
-            Assert.Equal("1.5 m", device.MainArticle.SubsetLength.ToString());
+            Assert.Equal("m", device.MainArticle.SubsetLength.UnitId);
+            Assert.Equal(BitConverter.DoubleToInt64Bits(0.84551240822557006), BitConverter.DoubleToInt64Bits(device.MainArticle.SubsetLength.Value));
             Assert.Equal(new PinID("1", "X1", "", "2", "a"), pin.PinProperties.Single());
             var wire = loaded.P8ImportedObjects.OfType<Connection>().Single(c => !(c is CableConnection));
             var cableWire = loaded.P8ImportedObjects.OfType<CableConnection>().Single();
             Assert.Equal(PageType.Circuit, wire.PageType);
             Assert.Equal("a", wire.SourceConnectionEnd.ConnectionPointDesignation);
             var item = loaded.Function3Ds.OfType<HpDEnclosureItem>().Single();
+            Assert.Equal(BitConverter.ToInt32(BitConverter.GetBytes(1 / 3f), 0), BitConverter.ToInt32(BitConverter.GetBytes(item.MainHandlePosition.X), 0));
             Assert.Equal(2.5f, item.MainHandlePosition.Y);
             Assert.True(float.IsNaN(item.MainHandlePosition.Z));
 

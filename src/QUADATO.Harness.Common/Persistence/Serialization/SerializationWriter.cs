@@ -115,9 +115,9 @@ namespace QUADATO.Harness.Common.Persistence.Serialization
                 case DateTime dateTime:
                     return XmlConvert.ToString(dateTime, XmlDateTimeSerializationMode.RoundtripKind);
                 case float number:
-                    return number.ToString("R", CultureInfo.InvariantCulture);
+                    return number.ToString("G9", CultureInfo.InvariantCulture);
                 case double number:
-                    return number.ToString("R", CultureInfo.InvariantCulture);
+                    return number.ToString("G17", CultureInfo.InvariantCulture);
                 default:
                     return Convert.ToString(value, CultureInfo.InvariantCulture);
             }
