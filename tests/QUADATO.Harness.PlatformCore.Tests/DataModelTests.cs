@@ -112,6 +112,20 @@ namespace QUADATO.Harness.PlatformCore.Tests
         }
 
         [Fact]
+        public void PinsOfDefinitionsOutsideTheCatalogueAreNamedByTheirCategory()
+        {
+            // terminal 3 of the strip has 100/1/2 and pin 1 of the connector 101/2/8, neither of them in the catalogue
+            var lines = DataModelProject.Lines(DataModelProject.Load(devices => devices
+                .Replace("A1=\"17/33\" A1381=\"100\" A1382=\"1\" A1383=\"1\"", "A1=\"17/33\" A1381=\"100\" A1382=\"1\" A1383=\"2\"")
+                .Replace("A1=\"17/11\" A1381=\"101\" A1382=\"2\" A1383=\"4\"", "A1=\"17/11\" A1381=\"101\" A1382=\"2\" A1383=\"8\"")));
+
+            Assert.Equal(new[] { "PinLine 1:1 (1)", "PinLine 1:2 (1)", "PinLine 1 (2)", "PinLine 3 (1)" }, Describe(Line<FunctionLine>(lines, "=H1-X2")
+                .GetChildrenLines().OfType<TerminalLine>().SelectMany(terminal => terminal.GetChildrenLines().OfType<PinParentLine>().Single().GetChildrenLines())));
+            Assert.Equal(new[] { "PinLine 1", "PinLine 2:a", "PinLine 2:b" },
+                Describe(Line<FunctionLine>(lines, "=H1-X1").GetChildrenLines().OfType<PinParentLine>().Single().GetChildrenLines()));
+        }
+
+        [Fact]
         public void RelationsLinkConnectionsAndFunctionLinesBothWays()
         {
             // an added jumper joins two pins of the same connector

@@ -50,6 +50,7 @@ namespace QUADATO.Harness.PlatformCore.Tests
             Assert.Equal(FunctionDefinitionFactory.GetFunctionDefinition(101, 2, 4), FunctionDefinitionFactory.GetFunctionDefinition(pinInfo));
             Assert.Null(FunctionDefinitionFactory.GetFunctionDefinition((PinInfo)null));
             Assert.Null(FunctionDefinitionFactory.GetFunctionDefinition(101, 3, 3));
+            Assert.NotNull(FunctionDefinitionFactory.GetFunctionDefinition(4, 1, 1));
 
             // the standard definitions are the catalogue's templates
             Assert.Same(FunctionDefinitionFactory.GetFunctionDefinition(102, 1, 1, false), StandardFunctionDefinitions.TerminalStrip);

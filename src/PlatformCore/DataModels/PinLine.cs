@@ -34,7 +34,7 @@ namespace QUADATO.Harness.PlatformCore.DataModels
         
         public override string GetName()
         {
-            var type = Function?.GetReference()?.FunctionDefinition.GetPinTypeForNamingFromCategory();
+            var type = Function?.GetReference() is Function function ? FunctionDefinitions.FunctionDefinition.GetPinTypeForNamingFromCategory(function.FunctionCategory) : (PinType?)null;
             return PinInfo.ComposePinName(type ?? PinType.Unspecified, _pinId.PlugDt, _pinId.TerminalPinDesignation, _pinId.Level, _pinId.ConnectionPointDesignationString);
         }
 

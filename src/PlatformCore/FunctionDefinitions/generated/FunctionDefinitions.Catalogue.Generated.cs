@@ -27,7 +27,7 @@ namespace QUADATO.Harness.PlatformCore.FunctionDefinitions.Generated
             var definitions = NamedDefinitions.Select(d => CreateFunctionDefinition(d[0], d[1], d[2])).ToList();
             foreach (FuncDefCategory category in Enum.GetValues(typeof(FuncDefCategory)))
             {
-                if (category != FuncDefCategory.Invalid && definitions.All(d => d.Category != (int)category))
+                if (category != FuncDefCategory.Invalid && !definitions.Any(d => d.Category == (int)category && d.Group == 1 && d.Id == 1))
                 {
                     definitions.Add(CreateFunctionDefinition((int)category, 1, 1));
                 }
