@@ -50,7 +50,7 @@ namespace QUADATO.Harness.API.PlatformBridge.Core
                     case "LocalCpp": return ReadMacro(parameters, "LocalCppBytes", name => new ConnectionPointsPattern { Name = name });
                     case "XGedConvertMacroToStepAction":
                         return WriteStep(parameters["ExportPath"], parameters["ExportFilename"], $"{parameters["PartNumber"]} {parameters["PartVariant"]}");
-                    case "Placements3DToStep": return WriteStep(parameters["ExportPath"], parameters["IDs"].Replace('/', '_'), parameters["IDs"]);
+                    case "Placements3DToStep": return WriteEnclosureStep(parameters);
                     case "GetEnumValues": return GetEnumValues(parameters["EnumName"]);
                     case "PathMap": return Successful(GetPathMap());
                     default: return Failed($"The platform bridge does not know the action '{actionName}'.");
@@ -146,9 +146,21 @@ namespace QUADATO.Harness.API.PlatformBridge.Core
             return Successful(new Dictionary<string, string> { { "XmlFile", xmlFile } });
         }
 
-        private static Message ReadMacro(Dictionary<string, string> parameters, string answerName, Func<string, object> read)
+        // Without a macro path, the part's macro from the parts library: the file of the installation's macros folder named by the part number
+        private Message ReadMacro(Dictionary<string, string> parameters, string answerName, Func<string, object> read)
         {
-            if (!parameters.TryGetValue("MacroPath", out var macroPath) || !File.Exists(macroPath))
+            if (!parameters.TryGetValue("MacroPath", out var macroPath))
+            {
+                macroPath = GetPathMap().TryGetValue("$(MACROS)", out var macros)
+                    ? Directory.GetFiles(macros).FirstOrDefault(file => Path.GetFileNameWithoutExtension(file) == parameters["PartNumber"])
+                    : null;
+                if (macroPath == null)
+                {
+                    return Failed($"The part '{parameters["PartNumber"]}' has no macro in the parts library.");
+                }
+            }
+
+            if (!File.Exists(macroPath))
             {
                 return Failed($"The macro '{macroPath}' does not exist.");
             }
@@ -158,6 +170,24 @@ namespace QUADATO.Harness.API.PlatformBridge.Core
                 Serializer.Serialize(read(Path.GetFileNameWithoutExtension(macroPath)), stream);
                 return Successful(new Dictionary<string, string> { { answerName, Convert.ToBase64String(stream.ToArray()) } });
             }
+        }
+
+        private static Message WriteEnclosureStep(Dictionary<string, string> parameters)
+        {
+            PlatformObjects project = new P8ImportParser().LoadPlatformProjectData(parameters["ProjectPath"]);
+            if (project == null)
+            {
+                return Failed($"The project '{parameters["ProjectPath"]}' could not be read.");
+            }
+
+            string id = parameters["IDs"];
+            Function function = project.Functions.FirstOrDefault(f => f.FullObjectId.Equals(new FullObjectId(id)));
+            if (function == null)
+            {
+                return Failed($"The project '{parameters["ProjectPath"]}' has no function '{id}'.");
+            }
+
+            return WriteStep(parameters["ExportPath"], id.Replace('/', '_'), function.MainArticle.PartNumber);
         }
 
         private static Message WriteStep(string exportPath, string fileName, string partName)

@@ -131,14 +131,23 @@ namespace QUADATO.Harness.PlatformCore.Tests
             Assert.Equal("X1", Api.GetLocalConnectionPoints(macro).Name);
             Assert.Null(Api.GetLocalConnectionPoints(macro + ".missing"));
 
+            // without a macro path, the part's macro is the file named by its part number in the installation's Macros folder
+            string macros = Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(_binPath), "Macros")).FullName;
+            File.WriteAllText(Path.Combine(macros, "HSG-3F.ema"), "macro");
+            Assert.Equal("HSG-3F", Api.ReadQuadatoMacro("HSG-3F", "1", null, null).Name);
+            Assert.Null(Api.ReadQuadatoMacro("HSG-4F", "1", null, null));
+            Assert.Contains("The part 'HSG-4F' has no macro", Log);
+
             string exportDir = Directory.CreateDirectory(Path.Combine(_programFiles, "steps")).FullName;
             Assert.False(Api.GetStepOfAPart("P-1", "1", Path.Combine(exportDir, "missing"), "part", null));
             Assert.Contains("does not exist", Log);
 
-            var steps = Api.GetEnclosureSteps("project", "space", new[] { "17/1", "17/2" }, exportDir, true);
-            Assert.Equal(new[] { "17/1", "17/2" }, steps.Keys.ToArray());
-            Assert.True(steps.Values.All(files => files.Count == 1 && File.Exists(files[0])));
-            Assert.Equal(2, steps.Values.SelectMany(f => f).Distinct().Count());
+            // each function's STEP file names its part; an id that the project does not hold gets none
+            var steps = Api.GetEnclosureSteps(HpdexTestProject.Create(), "space", new[] { "17/10", "17/999", "17/20" }, exportDir, true);
+            Assert.Equal(new[] { "17/10", "17/20" }, steps.Keys.ToArray());
+            Assert.Contains("PRODUCT('CON-3P'", File.ReadAllText(steps["17/10"].Single()));
+            Assert.Contains("PRODUCT('CABLE-2X0.5'", File.ReadAllText(steps["17/20"].Single()));
+            Assert.Contains("exporting function 17/999 to STEP file has failed", Log);
 
             Environment.SetEnvironmentVariable("ProgramFiles", Path.Combine(_programFiles, "none"));
             Assert.False(Api.IsP8Available);
