@@ -44,7 +44,7 @@ namespace QUADATO.Harness.IO
 
         public static void MoveFile(string source, string target, OVER_MODE mode)
         {
-            if (mode == OVER_MODE.OW && File.Exists(target) && !string.Equals(Path.GetFullPath(source), Path.GetFullPath(target), StringComparison.Ordinal))
+            if (mode == OVER_MODE.OW && File.Exists(target) && !string.Equals(Path.GetFullPath(source), Path.GetFullPath(target), StringComparison.OrdinalIgnoreCase))
             {
                 File.Delete(target);
             }

@@ -203,6 +203,10 @@ namespace QUADATO.Harness.PlatformCore.Tests
 
                 mapping.Answer = CategoryType.PartsList;
                 Assert.Equal(ImportType.Assembly, wire.ImportType);
+                mapping.Answer = CategoryType.WireShield;
+                Assert.Equal(ImportType.CableShield, wire.ImportType);
+                mapping.Answer = CategoryType.Sensor;
+                Assert.Equal(ImportType.SensorSwitchPushbutton, wire.ImportType);
 
                 // an answer of assembly, flat cable or none leaves it to the category, and so does a harness
                 mapping.Answer = CategoryType.Assembly;

@@ -4,6 +4,8 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Xml.Linq;
+using QUADATO.Harness.PlatformCore.Extensions;
 using QUADATO.Harness.PlatformCore.Enums;
 using QUADATO.Harness.PlatformCore.ImportParser;
 using QUADATO.Harness.PlatformCore.P8Objects;
@@ -72,6 +74,13 @@ namespace QUADATO.Harness.PlatformCore.Tests
             Assert.Contains(strip, Project.ParentFunctions);
             Assert.DoesNotContain(Project.ParentFunctions, f => f.Parent != null);
             Assert.Equal(new[] { "17/1", "17/2" }, Ids(Project.Harnesses));
+
+            // each group comes once, the made strip as well as a connector without a part whose pin has one
+            var functions = new FunctionParser().ParseFunctions(XDocument.Parse(File.ReadAllText(HpdexTestProject.DataPath(HpdexTestProject.Devices))
+                .Replace("P20001=\"=H1-A1-X3:1\"", "P20001=\"=H1-A1-X3:1\" P20100_1=\"CONTACT-F\" P20904_1=\"0\""))).GetOnlyValidP8Objects().ToList();
+            var groups = FunctionsGrouping.GroupFunctionsToHarnessObjects(functions);
+            Assert.Contains(groups, f => f.FullDt == "=H1-X4");
+            Assert.Equal(groups.Distinct(), groups);
         }
 
         [Fact]

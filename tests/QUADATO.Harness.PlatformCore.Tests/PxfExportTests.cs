@@ -44,8 +44,8 @@ namespace QUADATO.Harness.PlatformCore.Tests
             // the codec stand-in passes names and values through unchanged
             Assert.Equal(document.ToString(), encoded.ToString());
             Assert.Equal("QuadatoPxfRoot", encoded.Root.Name.LocalName);
-            Assert.Equal("1.23 1.7.14007 9153 ~data_configurator DataConfiguratorMacro",
-                string.Join(" ", new[] { "PxfVersion", "SchemaVersion", "ConfigurationFlags", "Name", "Type" }.Select(name => (string)encoded.Root.Attribute(name))));
+            Assert.Equal("2.9.14007 1.23 1.7.14007 9153 ~data_configurator DataConfiguratorMacro",
+                string.Join(" ", new[] { "Version", "PxfVersion", "SchemaVersion", "ConfigurationFlags", "Name", "Type" }.Select(name => (string)encoded.Root.Attribute(name))));
 
             // a definition for each attribute that the items use
             Assert.Equal(new[]
@@ -81,6 +81,7 @@ namespace QUADATO.Harness.PlatformCore.Tests
             Assert.Equal("<O17 Build=\"14007\" P20006=\"=H1-X1\" P20101_1=\"\" />", device.ToXElement().ToString());
             Assert.True(device.IsPxfValid());
             Assert.False(new PxfDevice(false).IsPxfValid());
+            Assert.Equal("P20100_1", new P8ProjectIndexedProperty(P8PropertyIds.PartNumber, 1).GetClone().Name);
 
             // a connection is valid with both ends
             var connection = new PxfConnection(false);

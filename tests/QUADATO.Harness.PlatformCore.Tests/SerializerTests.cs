@@ -167,6 +167,7 @@ namespace QUADATO.Harness.PlatformCore.Tests
             Assert.Same(loaded.Functions3D[0], ((HpDEnclosureItem)loaded.Functions3D[1]).LayoutSpace.GetReference());
             Assert.Same(loaded.Functions3D[1], loaded.Functions[1].Associated3DFunctions.Single().GetReference());
             Assert.Contains(loaded.Functions[2], loaded.GetAllSupportedFunctionsAndConnections());
+            Assert.Equal(2, new PlatformObjects { Connections = loaded.Connections }.GetAllSupportedFunctionsAndConnections().Count);
         }
 
         [Fact]
@@ -226,7 +227,7 @@ namespace QUADATO.Harness.PlatformCore.Tests
                 "<object type='hpdlayoutspace'><value key='persistentId'>ls</value></object>" +
                 "<object type='hpdencitem'><value key='persistentId'>item</value><object key='layoutspace'><value key='refId'>ls</value></object></object>" +
                 "</object>" +
-                "<object key='p8importobjs'><object type='funccl'><value key='fulldt'>=X1</value></object></object>" +
+                "<object key='p8importobjs'><null/><object type='funccl'><value key='fulldt'>=X1</value></object></object>" +
                 "</object></serialized>";
 
             var loaded = Load<PlatformDataModel>(xml);

@@ -62,7 +62,7 @@ namespace QUADATO.Harness.PlatformCore.ImportParser
         {
             _path = path ?? _path;
 
-            if (!IOTools.Exists(path) || IOTools.GetExtension(path) != P8ExchangeFileExtension)
+            if (!IOTools.Exists(path) || !string.Equals(IOTools.GetExtension(path), P8ExchangeFileExtension, StringComparison.OrdinalIgnoreCase))
                 return false;
 
             return Unzip();

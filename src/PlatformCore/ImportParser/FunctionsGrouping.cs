@@ -38,7 +38,7 @@ namespace QUADATO.Harness.PlatformCore.ImportParser
             result.AddRange(AssignParents(groups));
 
             result.AddRange(ProcessCables(functionList));
-            result.AddRange(CreateTerminalStripParents(functionList));
+            CreateTerminalStripParents(functionList);
             result.AddRange(ProcessTerminalStrips(functionList));
             ProcessBlackboxes(functionList);
 
@@ -145,7 +145,8 @@ namespace QUADATO.Harness.PlatformCore.ImportParser
                             parent.TerminalPinDesignation = classRepresentant.TerminalPinDesignation;
                         }
 
-                        assembledAndDeviceGroups.Add(parent);
+                        if (!assembledAndDeviceGroups.Contains(parent))
+                            assembledAndDeviceGroups.Add(parent);
 
                         if (classRepresentant.Parent == null)
                         {

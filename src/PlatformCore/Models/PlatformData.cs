@@ -80,7 +80,7 @@ namespace QUADATO.Harness.PlatformCore.PlatformData
 
             P8PanelDataModels.EmptyIfNull().OfType<ConnectionLine>().Select(c => c.Connection).ForEach(r => r.SetMatchingReference(allConnectionsWithPersistentId));
 
-            var articlesWithPersistentId = P8ImportedObjects.EmptyIfNull().SelectMany(o => o.Articles).Distinct(a => a.PersistentId).ToDictionary(a => a.PersistentId, a => a);
+            var articlesWithPersistentId = P8ImportedObjects.EmptyIfNull().WhereNotNull().SelectMany(o => o.Articles).Distinct(a => a.PersistentId).ToDictionary(a => a.PersistentId, a => a);
 
             P8PanelDataModels.EmptyIfNull().OfType<ArticleLine>().Select(a => a.Article).ForEach(r => r.SetMatchingReference(articlesWithPersistentId));
 

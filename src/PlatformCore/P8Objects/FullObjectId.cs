@@ -36,8 +36,8 @@ namespace QUADATO.Harness.PlatformCore.P8Objects
             var parts = fullObjectId.Split("/".ToCharArray());
             if (parts.Length == 2)
             {
-                int.TryParse(parts[0], out _p8TypeId);
-                int.TryParse(parts[1], out _p8ObjectId);
+                if (!int.TryParse(parts[0], out _p8TypeId)) _p8TypeId = InvalidTypeId;
+                if (!int.TryParse(parts[1], out _p8ObjectId)) _p8ObjectId = NewOrInvalidObjectId;
             }
         }
 

@@ -22,7 +22,7 @@ namespace QUADATO.Harness.PlatformCore.P8Objects
             supportedFuncConn.AddRange(Connections.EmptyIfNull());
             supportedFuncConn.AddRange(Functions3D.EmptyIfNull());
             supportedFuncConn.AddRange(ParentFunctions.EmptyIfNull());
-            ParentFunctions.ForEach(function => {
+            ParentFunctions.EmptyIfNull().ForEach(function => {
                 supportedFuncConn.AddRange(function.Children);
                 function.Children.ForEach(ls);
                 void ls(Function f)

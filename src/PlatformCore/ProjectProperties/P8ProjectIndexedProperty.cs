@@ -33,7 +33,7 @@ namespace QUADATO.Harness.PlatformCore.ProjectProperties
 
         public override P8PropertyBase GetClone()
         {
-            return new P8ProjectIndexedProperty(base.GetClone(), this.Index);
+            return new P8ProjectIndexedProperty(this) { Index = this.Index };
         }
 
         public void SetIndexAndAdjustName(int index)

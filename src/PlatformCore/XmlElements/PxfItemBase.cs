@@ -27,7 +27,7 @@ namespace QUADATO.Harness.PlatformCore.XmlElements
             string[] currentAttributeNames = Attributes.Select(att => att.Key).ToArray();
             foreach (string attName in GetMissingAttributes(required, currentAttributeNames))
             {
-                this.AddAttribute(attName, string.Empty);
+                this.AddAttribute(attName, string.Empty, true);
             }
         }
     }

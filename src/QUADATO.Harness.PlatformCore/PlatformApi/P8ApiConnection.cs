@@ -126,7 +126,7 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
 				}
 				catch (Exception exc)
 				{
-					Log.Write(@"Pin designation is empty:\n" + exc.Message, Log.VerbosityLevel.Information);
+					Log.Write("Pin designation is empty:\n" + exc.Message, Log.VerbosityLevel.Information);
 				}
 			}
 

@@ -54,7 +54,7 @@ namespace QUADATO.Harness.PlatformCore
         public static readonly Dictionary<CategoryType, ImportType> ProductGroupsToImportType = new Dictionary<CategoryType, ImportType>
         {
             { CategoryType.Wire, ImportType.Wire },
-            { CategoryType.WireShield, ImportType.Terminal },
+            { CategoryType.WireShield, ImportType.CableShield },
             { CategoryType.Connector, ImportType.Connector },
             { CategoryType.Assembly, ImportType.Cable },
             { CategoryType.Undefined, ImportType.Undefined },
@@ -68,7 +68,7 @@ namespace QUADATO.Harness.PlatformCore
             { CategoryType.SignalDevice, ImportType.Light },
             { CategoryType.Switch, ImportType.SensorSwitchPushbutton },
             { CategoryType.Relay, ImportType.RelayContactor },
-            { CategoryType.Sensor, ImportType.SignalDevice }
+            { CategoryType.Sensor, ImportType.SensorSwitchPushbutton }
         };
 
        public static ImportType GetImportType(P8ObjectBase objectBase)

@@ -1,3 +1,4 @@
+using System;
 using QUADATO.Harness.PlatformCore.Enums;
 
 namespace QUADATO.Harness.PlatformCore
@@ -11,12 +12,12 @@ namespace QUADATO.Harness.PlatformCore
         {
             var dot = ".";
 
-            if (filePath.EndsWith(dot + "hpdex"))
+            if (filePath.EndsWith(dot + "hpdex", StringComparison.OrdinalIgnoreCase))
             {
                 return P8ExchangeFileType.XmlHpdexFile;
             }
-            else if (filePath.EndsWith(dot + "elk") ||
-                     filePath.EndsWith(dot + "ell"))
+            else if (filePath.EndsWith(dot + "elk", StringComparison.OrdinalIgnoreCase) ||
+                     filePath.EndsWith(dot + "ell", StringComparison.OrdinalIgnoreCase))
             {
                 return P8ExchangeFileType.P8Project;
             }

@@ -97,7 +97,7 @@ namespace QUADATO.Harness.PlatformCore.ProjectProperties
         /// Number of units / quantity 1
         /// </summary>
         public static P8ProjectProperty NumberOfUnitsOrQuantity_1 { get { return _numberOfUnitsOrQuantity_1; } }
-        private static readonly P8ProjectProperty _numberOfUnitsOrQuantity_1 = new P8ProjectProperty(@"P20102_1", @"20102", false, @"Number of units / quantity _1");
+        private static readonly P8ProjectProperty _numberOfUnitsOrQuantity_1 = new P8ProjectProperty(@"P20102_1", @"20102_1", false, @"Number of units / quantity _1");
 
         /// <summary>
         /// Record type of the part

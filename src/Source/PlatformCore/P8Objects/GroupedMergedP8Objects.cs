@@ -40,7 +40,7 @@ namespace QUADATO.Harness.PlatformCore.P8Objects
         public List<T> GetMergedObjectsSortedByPriority()
         {
             return MergedP8Objects
-                .Where(mo => !mo.IsForDeletion).Concat(MergedP8Objects.Where(mo => !mo.IsForDeletion))
+                .Where(mo => !mo.IsForDeletion && mo.MainArticle != null).Concat(MergedP8Objects.Where(mo => !mo.IsForDeletion))
                 .Concat(MergedP8Objects.Where(mo => mo.IsForDeletion)).Distinct().ToList();
         }
 
