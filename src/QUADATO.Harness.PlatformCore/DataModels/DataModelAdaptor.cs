@@ -112,7 +112,7 @@ namespace QUADATO.Harness.PlatformCore.DataModels
 				return null;
 			}
 			List<BaseLine> lines = new List<BaseLine>();
-			BaseLine parentLine = TryGetExistingLine<ObjectLine>((P8Objects.Function)(SerializableReference<P8Objects.Function>)function.Parent);
+			BaseLine parentLine = TryGetExistingLine<ObjectLine>((P8Objects.Function)function.Parent);
 			BaseLine baseLine = TryGetExistingLine<FunctionLine>(function);
 			if (baseLine == null && !function.IsChildFunction)
 			{
@@ -120,7 +120,7 @@ namespace QUADATO.Harness.PlatformCore.DataModels
 				_lines.Add(baseLine);
 				lines.AddRange(function.Children.EmptyIfNull().Select(ModelFunctionRelatedLines).WhereNotNull());
 				lines.AddRange(GetMainArticleLine(baseLine, function.MainArticle).Enumerate().WhereNotNull());
-				if (function.ImportType != ImportType.TerminalStrip && function.ImportType != ImportType.Harness && function.ImportType != ImportType.Cable && function.ImportType != default(ImportType))
+				if (function.ImportType != ImportType.TerminalStrip && function.ImportType != ImportType.Harness && function.ImportType != ImportType.Cable && function.ImportType != ImportType.Undefined)
 				{
 					List<PinLine> pinLines = new List<PinLine>();
 					foreach (P8Objects.Function child in function.Children)
@@ -148,43 +148,43 @@ namespace QUADATO.Harness.PlatformCore.DataModels
 
 		private void AssignAccessories(P8Objects.Function parentFunction, List<PinLine> pinLines, List<BaseLine> subordinateLines, BaseLine parentLine)
 		{
-			Dictionary<P8Objects.Article, P8Objects.Function> dictionary = new Dictionary<P8Objects.Article, P8Objects.Function>();
+			Dictionary<P8Objects.Article, P8Objects.Function> functionsByArticle = new Dictionary<P8Objects.Article, P8Objects.Function>();
 			foreach (P8Objects.Function childFunction in parentFunction.Children.Concat(parentFunction.Enumerate()))
 			{
-				foreach (P8Objects.Article article in childFunction.Articles.Where((P8Objects.Article art) => art.PartNumberType != default(PartAllocation)))
+				foreach (P8Objects.Article article in childFunction.Articles.Where((P8Objects.Article art) => art.PartNumberType != PartAllocation.MainPart))
 				{
-					dictionary.Add(article, childFunction);
+					functionsByArticle.Add(article, childFunction);
 				}
 			}
-			foreach (KeyValuePair<P8Objects.Article, P8Objects.Function> item in dictionary)
+			foreach (KeyValuePair<P8Objects.Article, P8Objects.Function> entry in functionsByArticle)
 			{
-				P8Objects.Article key = item.Key;
-				P8Objects.Function value = item.Value;
-				if (key.HasPinIdGuid())
+				P8Objects.Article article = entry.Key;
+				P8Objects.Function owningFunction = entry.Value;
+				if (article.HasPinIdGuid())
 				{
-					PinLine pinLine = pinLines.FirstOrDefault((PinLine pl) => pl.PinId.ToPinIdString() == key.GetPinId());
+					PinLine pinLine = pinLines.FirstOrDefault((PinLine pl) => pl.PinId.ToPinIdString() == article.GetPinId());
 					if (pinLine != null)
 					{
-						AccessoryLineFactory.GetAccessoryLines(pinLine, key, (P8Objects.Function)pinLine.Function, AccessoryLineType.Pin).ForEach(delegate(AccessoryLine al)
+						AccessoryLineFactory.GetAccessoryLines(pinLine, article, (P8Objects.Function)pinLine.Function, AccessoryLineType.Pin).ForEach(delegate(AccessoryLine al)
 						{
 							pinLine.AddChildrenLine(al);
 						});
 						continue;
 					}
 				}
-				if (value.IsPinLike)
+				if (owningFunction.IsPinLike)
 				{
-					PinLine pinLine2 = pinLines.FirstOrDefault((PinLine pl) => (pl.Function.GetReference()?.PersistentId ?? "") == value.PersistentId);
-					if (pinLine2 != null)
+					PinLine functionPinLine = pinLines.FirstOrDefault((PinLine pl) => (pl.Function.GetReference()?.PersistentId ?? "") == owningFunction.PersistentId);
+					if (functionPinLine != null)
 					{
-						AccessoryLineFactory.GetAccessoryLines(pinLine2, key, value, AccessoryLineType.Pin).ForEach(delegate(AccessoryLine al)
+						AccessoryLineFactory.GetAccessoryLines(functionPinLine, article, owningFunction, AccessoryLineType.Pin).ForEach(delegate(AccessoryLine al)
 						{
-							pinLine2.AddChildrenLine(al);
+							functionPinLine.AddChildrenLine(al);
 						});
 						continue;
 					}
 				}
-				subordinateLines.AddRange(AccessoryLineFactory.GetAccessoryLines(parentLine, key, value, AccessoryLineType.Basic));
+				subordinateLines.AddRange(AccessoryLineFactory.GetAccessoryLines(parentLine, article, owningFunction, AccessoryLineType.Basic));
 			}
 		}
 
@@ -194,17 +194,17 @@ namespace QUADATO.Harness.PlatformCore.DataModels
 			{
 				return null;
 			}
-			List<BaseLine> list = new List<BaseLine>();
+			List<BaseLine> childrenLines = new List<BaseLine>();
 			ConnectionLine connectionLine = TryGetExistingLine<ConnectionLine>(connection);
 			if (connectionLine == null)
 			{
 				connectionLine = new ConnectionLine(null, null, connection);
 				_lines.Add(connectionLine);
 			}
-			list.AddRange(GetMainArticleLine(connectionLine, connection.MainArticle).Enumerate().WhereNotNull());
-			list.AddRange(GetAccessoryLines(connectionLine, connection).WhereNotNull());
-			connectionLine.SetChildrenLines(list);
-			_lines.AddRange(list);
+			childrenLines.AddRange(GetMainArticleLine(connectionLine, connection.MainArticle).Enumerate().WhereNotNull());
+			childrenLines.AddRange(GetAccessoryLines(connectionLine, connection).WhereNotNull());
+			connectionLine.SetChildrenLines(childrenLines);
+			_lines.AddRange(childrenLines);
 			return connectionLine;
 		}
 
@@ -214,26 +214,26 @@ namespace QUADATO.Harness.PlatformCore.DataModels
 			{
 				return null;
 			}
-			List<BaseLine> list = new List<BaseLine>();
-			P8Objects.Function reference = cableConnection.CableDefinition?.GetReference();
-			BaseLine baseLine = TryGetExistingLine<FunctionLine>(reference) ?? ModelFunctionRelatedLines(reference);
+			List<BaseLine> childrenLines = new List<BaseLine>();
+			P8Objects.Function cableDefinition = cableConnection.CableDefinition?.GetReference();
+			BaseLine cableDefinitionLine = TryGetExistingLine<FunctionLine>(cableDefinition) ?? ModelFunctionRelatedLines(cableDefinition);
 			ConnectionLine connectionLine = TryGetExistingLine<ConnectionLine>(cableConnection);
 			if (connectionLine == null)
 			{
-				connectionLine = new ConnectionLine(baseLine, null, cableConnection);
+				connectionLine = new ConnectionLine(cableDefinitionLine, null, cableConnection);
 				_lines.Add(connectionLine);
 			}
-			if (connectionLine.GetParentLine() == null && baseLine != null)
+			if (connectionLine.GetParentLine() == null && cableDefinitionLine != null)
 			{
-				connectionLine.SetParentLine(baseLine);
+				connectionLine.SetParentLine(cableDefinitionLine);
 			}
-			if (baseLine != null && baseLine.GetChildrenLines().OfType<ConnectionLine>().All((ConnectionLine c) => c.PersistentId != connectionLine.PersistentId))
+			if (cableDefinitionLine != null && cableDefinitionLine.GetChildrenLines().OfType<ConnectionLine>().All((ConnectionLine c) => c.PersistentId != connectionLine.PersistentId))
 			{
-				baseLine.AddChildrenLine(connectionLine);
+				cableDefinitionLine.AddChildrenLine(connectionLine);
 			}
-			list.AddRange(GetAccessoryLines(connectionLine, cableConnection).WhereNotNull());
-			connectionLine.SetChildrenLines(list);
-			_lines.AddRange(list);
+			childrenLines.AddRange(GetAccessoryLines(connectionLine, cableConnection).WhereNotNull());
+			connectionLine.SetChildrenLines(childrenLines);
+			_lines.AddRange(childrenLines);
 			return connectionLine;
 		}
 
@@ -251,8 +251,7 @@ namespace QUADATO.Harness.PlatformCore.DataModels
 			for (int i = 0; i < originalObject.PinProperties.Count; i++)
 			{
 				Core.LibEntities.PinID pin = originalObject.PinProperties[i];
-				PinLine pinLine = new PinLine(parentFunctionLine, null, originalObject, pin);
-				yield return pinLine;
+				yield return new PinLine(parentFunctionLine, null, originalObject, pin);
 			}
 		}
 
@@ -262,7 +261,7 @@ namespace QUADATO.Harness.PlatformCore.DataModels
 			{
 				return Enumerable.Empty<ArticleLine>();
 			}
-			return from article in originalObject.Articles.EmptyIfNull().WhereNot((P8Objects.Article a) => a.PartNumberType == PartAllocation.MainPart)
+			return from article in originalObject.Articles.EmptyIfNull().WhereNot((P8Objects.Article art) => art.PartNumberType == PartAllocation.MainPart)
 				   from line in AccessoryLineFactory.GetAccessoryLines(parentLine, article, originalObject, accessoryLineType)
 				   select line;
 		}
@@ -278,11 +277,11 @@ namespace QUADATO.Harness.PlatformCore.DataModels
 
 		private void AssignParentHarnessesToObjectLines()
 		{
-			IEnumerable<ObjectLine> source = (from o in _lines.Lines.OfType<ObjectLine>()
+			IEnumerable<ObjectLine> objectLines = (from o in _lines.Lines.OfType<ObjectLine>()
 											  where o.GetDataObject() != null
 											  select o).ToList();
-			IEnumerable<HarnessLine> harnessLines = source.OfType<HarnessLine>().ToList();
-			(from o in source.Except(harnessLines)
+			IEnumerable<HarnessLine> harnessLines = objectLines.OfType<HarnessLine>().ToList();
+			(from o in objectLines.Except(harnessLines)
 			 where o.GetParentLine() == null
 			 select new Tuple<ObjectLine, string>(o, (o.GetDataObject() as P8Objects.P8ObjectBase)?.HarnessName) into pair
 			 where !pair.Item2.IsNullOrWhiteSpace()
