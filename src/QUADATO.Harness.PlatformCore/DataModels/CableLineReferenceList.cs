@@ -20,7 +20,7 @@ namespace QUADATO.Harness.PlatformCore.DataModels
         
         public void Add(CableLine line)
         {
-            base.Add((CableLineReference) line);
+            base.Add(line);
         }
     }
 }

@@ -20,7 +20,7 @@ namespace QUADATO.Harness.PlatformCore.DataModels
         
         public void Add(ConnectionLine line)
         {
-            base.Add((ConnectionLineReference) line);
+            base.Add(line);
         }
     }
 }

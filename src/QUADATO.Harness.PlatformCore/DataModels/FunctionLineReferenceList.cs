@@ -20,7 +20,7 @@ namespace QUADATO.Harness.PlatformCore.DataModels
         
         public void Add(FunctionLine line)
         {
-            base.Add((FunctionLineReference) line);
+            base.Add(line);
         }
     }
 }

@@ -20,7 +20,7 @@ namespace QUADATO.Harness.PlatformCore.DataModels
         
         public void Add(HarnessLine line)
         {
-            base.Add((HarnessLineReference) line);
+            base.Add(line);
         }
     }
 }

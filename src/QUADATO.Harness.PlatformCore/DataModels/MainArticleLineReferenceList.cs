@@ -20,7 +20,7 @@ namespace QUADATO.Harness.PlatformCore.DataModels
         
         public void Add(MainArticleLine line)
         {
-            base.Add((MainArticleLineReference) line);
+            base.Add(line);
         }
     }
 }

@@ -73,7 +73,7 @@ namespace QUADATO.Harness.PlatformCore.DataModels
         public PinLineReferenceList(int capacity) : base(capacity) { }
         public PinLineReferenceList(IEnumerable<PinLineReference> references) : base(references) { }
 
-        public void Add(PinLine line) => base.Add((PinLineReference)line);
+        public void Add(PinLine line) => base.Add(line);
     }
 
     [SerializedClassAttribute("TerminalLineReferenceList")]
@@ -83,6 +83,6 @@ namespace QUADATO.Harness.PlatformCore.DataModels
         public TerminalLineReferenceList(int capacity) : base(capacity) { }
         public TerminalLineReferenceList(IEnumerable<TerminalLineReference> references) : base(references) { }
 
-        public void Add(TerminalLine line) => base.Add((TerminalLineReference)line);
+        public void Add(TerminalLine line) => base.Add(line);
     }
 }
