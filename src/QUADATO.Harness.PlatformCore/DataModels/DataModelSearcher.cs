@@ -27,7 +27,7 @@ public static class DataModelSearcher
 		}
 
 		return lines.OfType<T>()
-			.FirstOrDefault(l => l.GetDataObject() is { } obj && obj.PersistentId == dataObject.PersistentId);
+			.FirstOrDefault(l => l.GetDataObject() is { } datum && datum.PersistentId == dataObject.PersistentId);
 	}
 
 	/// <summary>

@@ -30,10 +30,10 @@ namespace QUADATO.Harness.PlatformCore.DataModels
     public class PinParentLineReference : BaseLineReference<PinParentLine>
     {
         public PinParentLineReference() { }
-        public PinParentLineReference(PinParentLine pinLine) : base(pinLine) { }
-        public static implicit operator PinParentLineReference(PinParentLine pinLine)
+        public PinParentLineReference(PinParentLine pinParentLine) : base(pinParentLine) { }
+        public static implicit operator PinParentLineReference(PinParentLine pinParentLine)
         {
-            return new PinParentLineReference(pinLine);
+            return new PinParentLineReference(pinParentLine);
         }
     }
 
@@ -44,7 +44,7 @@ namespace QUADATO.Harness.PlatformCore.DataModels
         public PinParentLineReferenceList(int capacity) : base(capacity) { }
         public PinParentLineReferenceList(IEnumerable<PinParentLineReference> references) : base(references) { }
 
-        public void Add(PinParentLine line) => base.Add((PinParentLineReference)line);
+        public void Add(PinParentLine line) => base.Add(line);
     }
 
 }

@@ -9,7 +9,7 @@ namespace QUADATO.Harness.PlatformCore.DataModels
         protected SubAccessoryLine() { }
 
         protected SubAccessoryLine(BaseLine parentLine, Article article) : this(parentLine, article, false, -1) { }
-        protected SubAccessoryLine(BaseLine parentLine, Article article, bool suppressHpDGuid, int _quantityIndex = -1) 
-            : base(parentLine, article, suppressHpDGuid, _quantityIndex) { }
+        protected SubAccessoryLine(BaseLine parentLine, Article article, bool suppressHpDGuid, int quantityIndex = -1) 
+            : base(parentLine, article, suppressHpDGuid, quantityIndex) { }
     }
 }
