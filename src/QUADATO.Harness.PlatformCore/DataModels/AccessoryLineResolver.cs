@@ -29,8 +29,8 @@ namespace QUADATO.Harness.PlatformCore.DataModels
         {
           var matchedOAL = group.Where(g => g.OldLine is AccessoryLine).ToList();
           var matchedOCL = group.Where(g => g.OldLine is CeasedLine).Select(old => new AccessoryGroup(_findOccurrenceId(old.OldLine), old.OldLine, old.NewLine)).ToList();
-          matchedOCL.Where(oldLine => oldLine.Guid == null).ForEach(oldLine => { ceasedLinesForRemove.Add(oldLine.OldLine); });
-          var unmatchedOCL = matchedOCL.Where(oldLine => oldLine.Guid != null).ToList();
+          matchedOCL.Where(ocl => ocl.Guid == null).ForEach(ocl => { ceasedLinesForRemove.Add(ocl.OldLine); });
+          var unmatchedOCL = matchedOCL.Where(ocl => ocl.Guid != null).ToList();
           var childrenAccessoriesNotInMatching = matchedOAL.FirstOrDefault(oal => oal.NewLine != null)?.NewLine.GetParentLine()?.GetChildrenLines().OfType<AccessoryLine>().Count(child => child.GetName() == group.Key) ?? 0;
 
           if (matchedOAL.Count + unmatchedOCL.Count <= childrenAccessoriesNotInMatching)

@@ -59,7 +59,7 @@ namespace QUADATO.Harness.PlatformCore.DataModels
 
             resolvedLinesSet
                 .NewCeasedLinesForAccessories.EmptyIfNull()
-                .ForEach(ncla => ConstructCeasedLine(ncla.OldLine, ncla.Guid));
+                .ForEach(accessoryGroup => ConstructCeasedLine(accessoryGroup.OldLine, accessoryGroup.Guid));
             return _newLines.Concat(_ceasedLines).ToList();
         }
 
@@ -210,7 +210,7 @@ namespace QUADATO.Harness.PlatformCore.DataModels
                     .Where(pair => pair.NewLine == null && !(pair.OldLine is CeasedLine) && !(pair.OldLine is AccessoryLine))
                     .Select(pair => pair.OldLine);
 
-            var oldSectionLines =
+            var oldCeasedLines =
                 dataPairs
                     .Where(pair => pair.OldLine is CeasedLine)
                     .Select(pair => pair.OldLine);
@@ -225,7 +225,7 @@ namespace QUADATO.Harness.PlatformCore.DataModels
                 MatchingDataPairs = matchingPairs,
                 CeasedLineCandidates = new List<BaseLine>(ceasedLineCandidates),
                 NewCeasedLinesForAccessories = resolverResult.Item2,
-                OldCeasedLines = new List<BaseLine>(oldSectionLines.Except(resolverResult.Item1)),
+                OldCeasedLines = new List<BaseLine>(oldCeasedLines.Except(resolverResult.Item1)),
             };
         }
 
@@ -236,11 +236,8 @@ namespace QUADATO.Harness.PlatformCore.DataModels
         {
             var usedNewLines = new HashSet<BaseLine>();
 
-            var matchingDataPairs =
-                oldData.EmptyIfNull()
+            return oldData.EmptyIfNull()
                     .Select(old => new MatchingDataPair(old, GetUnusedMatchingLine(usedNewLines, newData.EmptyIfNull().Where(n => n.Match(old)).ToList())));
-
-            return matchingDataPairs;
         }
 
         /// <summary>
