@@ -16,19 +16,19 @@ namespace QUADATO.Harness.PlatformCore.DataModels
             {
                 return Enumerable.Empty<AccessoryLine>();
             }
-            Func<int, AccessoryLine> BasicFactoryFunc = i => new AccessoryLine(parentLine, article.Clone(), i != 0, i);
-            Func<int, PinAccessoryLine> PinFactoryFunction = i => new PinAccessoryLine(parentLine, article.Clone(), i != 0, i);
+            Func<int, AccessoryLine> createBasicLine = i => new AccessoryLine(parentLine, article.Clone(), i != 0, i);
+            Func<int, PinAccessoryLine> createPinLine = i => new PinAccessoryLine(parentLine, article.Clone(), i != 0, i);
 
             var pinIds = (originalObject as Function)?.PinProperties;
             var quantity = article.Quantity < 0 ? 1 : article.Quantity;
             switch (accessoryLineType)
             {
                 case AccessoryLineType.Basic:
-                    return BasicFactoryFunc.RepeatCall(quantity);
+                    return createBasicLine.RepeatCall(quantity);
                 case AccessoryLineType.Pin:
                     if (pinIds != null)
                     {
-                        var pinAccessoryLines = PinFactoryFunction.RepeatCall(quantity).Select(line =>
+                        var pinAccessoryLines = createPinLine.RepeatCall(quantity).Select(line =>
                             {
                                 line.PinIds = pinIds;
                                 return line;
