@@ -100,11 +100,11 @@ namespace QUADATO.Harness.PlatformCore.ImportParser
                 if (classRepresentant.FunctionCategory == (int) FuncDefCategory.Cable
                     || classRepresentant.FunctionCategory == (int) FuncDefCategory.Wire)
                 {
-                    classRepresentant.Articles = ProcessAccessoryArticles(groupedFunctions[groupedFunctions.IndexOf(groupedFunction)], classRepresentant, true);
+                    classRepresentant.Articles = ProcessAccessoryArticles(groupedFunction, classRepresentant, true);
                 }
                 else
                 {
-                    var collectedAccesories = ProcessAccessoryArticles(groupedFunctions[groupedFunctions.IndexOf(groupedFunction)], classRepresentant, false);
+                    var collectedAccesories = ProcessAccessoryArticles(groupedFunction, classRepresentant, false);
 
                     var associatedFunctions = new Function3DReferences(groupedFunction.SelectMany(f => f.Associated3DFunctions));
 
@@ -123,9 +123,9 @@ namespace QUADATO.Harness.PlatformCore.ImportParser
                             FunctionText = classRepresentant.FunctionText,
                             IdentifyingDt = classRepresentant.IdentifyingDt,
                             IdentifyingDtWithoutProjStruc = classRepresentant.IdentifyingDtWithoutProjStruc,
-                            FunctionId = (int) ResolveParentFunctionDefinitionId(groupedFunctions[groupedFunctions.IndexOf(groupedFunction)], categoryOfClassRepresentant),
+                            FunctionId = (int) ResolveParentFunctionDefinitionId(groupedFunction, categoryOfClassRepresentant),
                             HarnessName = classRepresentant.HarnessName,
-                            FullObjectId = new FullObjectId(17, -99),
+                            FullObjectId = new FullObjectId(17, FullObjectId.FakeParentObjectId),
                             FunctionCategory = (int) categoryOfClassRepresentant
                         });
 
@@ -168,10 +168,10 @@ namespace QUADATO.Harness.PlatformCore.ImportParser
         {
             ArticleList collectedArticles = new ArticleList();
 
-            void DoMagicWithArticles(ArticleList articles, bool doMagicOnFirstMainPartAsWell)
+            void CollectArticles(ArticleList articles, bool demoteMainArticle)
             {
                 Article mainArticle = null;
-                if (!doMagicOnFirstMainPartAsWell)
+                if (!demoteMainArticle)
                 {
                     mainArticle = articles.FirstOrDefault(p => p.PartNumberType == PartAllocation.MainPart && p.IsValid);
                 }
@@ -183,7 +183,7 @@ namespace QUADATO.Harness.PlatformCore.ImportParser
 
                 foreach (var article in articles.Where(p => p.IsValid && !p.Equals(mainArticle)))
                 {
-                    // Do magic with other articles
+                    // Other main and accessory articles become accessories
                     if (article.PartNumberType == PartAllocation.MainPart ||
                         article.PartNumberType == PartAllocation.Accessories)
                     {
@@ -198,7 +198,7 @@ namespace QUADATO.Harness.PlatformCore.ImportParser
 
             foreach (var func in groupedFunctions)
             {
-                DoMagicWithArticles(func.Articles, func.PersistentId != classRepresentant.PersistentId);
+                CollectArticles(func.Articles, func.PersistentId != classRepresentant.PersistentId);
             }
 
             return collectedArticles;
@@ -248,7 +248,7 @@ namespace QUADATO.Harness.PlatformCore.ImportParser
             {
                 var child = childrenEquivalenceClasses[i].First();
 
-                var parent1 = (child.Parent ?? new Function
+                var parent = (Function) (child.Parent ?? new Function
                 {
                     FullDt = child.FullDt,
                     DisplayedDt = child.DisplayedDt,
@@ -258,12 +258,11 @@ namespace QUADATO.Harness.PlatformCore.ImportParser
                     FunctionCategory = (int) parentCategory,
                     FunctionId = (int) ResolveParentFunctionDefinitionId(childrenEquivalenceClasses[i], parentCategory),
                     HarnessName = child.HarnessName,
-                    FullObjectId = new FullObjectId(17, -99),
+                    FullObjectId = new FullObjectId(17, FullObjectId.FakeParentObjectId),
                     Articles =
                         new ArticleList(newParentCandidates[i].Articles.Where(article =>
                             article.PartNumberType == PartAllocation.MainPart))
                 });
-                var parent = (Function) parent1;
 
                 if (child.ImportType == ImportType.Terminal)
                 {
@@ -407,9 +406,9 @@ namespace QUADATO.Harness.PlatformCore.ImportParser
                 .GetDevicesOfGivenCategory(FuncDefCategory.BlackBox).Where(d => d.MainArticle.PartNumber.IsNullOrEmpty())
                 .ToList();
 
-            foreach (var blackboxesWithoutPart in blackboxesWithoutParts)
+            foreach (var blackboxWithoutPart in blackboxesWithoutParts)
             {
-                blackboxesWithoutPart.Associated3DFunctions.Clear();
+                blackboxWithoutPart.Associated3DFunctions.Clear();
             }
 
         }
@@ -446,19 +445,19 @@ namespace QUADATO.Harness.PlatformCore.ImportParser
                 if (!existingTerminalStrips.Contains(terminalGroup.Key) &&
                     terminalGroup.Select(term => term.TerminalDevicePosition).Distinct().Count() != 1)
                 {
-                    var cablieFunction = terminalGroup.ToList()[0];
+                    var firstTerminal = terminalGroup.ToList()[0];
 
                     Function createdStrip = new Function
                     {
-                        FullDt = cablieFunction.IdentifyingDt,
-                        DisplayedDt = cablieFunction.DisplayedDt,
-                        FunctionText = cablieFunction.FunctionText,
-                        IdentifyingDt = cablieFunction.IdentifyingDt,
-                        IdentifyingDtWithoutProjStruc = cablieFunction.IdentifyingDtWithoutProjStruc,
+                        FullDt = firstTerminal.IdentifyingDt,
+                        DisplayedDt = firstTerminal.DisplayedDt,
+                        FunctionText = firstTerminal.FunctionText,
+                        IdentifyingDt = firstTerminal.IdentifyingDt,
+                        IdentifyingDtWithoutProjStruc = firstTerminal.IdentifyingDtWithoutProjStruc,
                         FunctionCategory = (int) FuncDefCategory.TerminalStrip,
-                        FunctionId = cablieFunction.FunctionId,
-                        HarnessName = cablieFunction.HarnessName,
-                        FullObjectId = new FullObjectId(17, -99),
+                        FunctionId = firstTerminal.FunctionId,
+                        HarnessName = firstTerminal.HarnessName,
+                        FullObjectId = new FullObjectId(17, FullObjectId.FakeParentObjectId),
                     };
 
                     createdStrips.Add(createdStrip);
@@ -480,22 +479,22 @@ namespace QUADATO.Harness.PlatformCore.ImportParser
 
             foreach (Function terminal in parentReferencesOfMembers)
             {
-                var parentsOfCurrentDevice =
+                var parentStrip =
                     terminalStrips.FirstOrDefault(term => term.IdentifyingDt.Equals(terminal?.IdentifyingDt));
 
-                if (parentsOfCurrentDevice != null)
+                if (parentStrip != null)
                 {
-                    parentsOfCurrentDevice.Children.Add(terminal);
-                    terminal.Parent = parentsOfCurrentDevice;
-                    foreach (var art in parentsOfCurrentDevice.Articles.Where(art =>
+                    parentStrip.Children.Add(terminal);
+                    terminal.Parent = parentStrip;
+                    foreach (var art in parentStrip.Articles.Where(art =>
                         art.IsValid && art.PartNumberType == PartAllocation.MainPart))
                     {
                         art.PartNumberType = PartAllocation.Accessories;
                     }
 
-                    if (terminal.PartNumber.IsNullOrEmpty() && !parentsOfCurrentDevice.PartNumber.IsNullOrEmpty())
+                    if (terminal.PartNumber.IsNullOrEmpty() && !parentStrip.PartNumber.IsNullOrEmpty())
                     {
-                        terminal.MainArticle.PartNumber = parentsOfCurrentDevice.PartNumber;
+                        terminal.MainArticle.PartNumber = parentStrip.PartNumber;
                     }
                 }
             }
