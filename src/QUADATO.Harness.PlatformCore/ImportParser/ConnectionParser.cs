@@ -43,7 +43,7 @@ namespace QUADATO.Harness.PlatformCore.ImportParser
                 return null; // connection has a device at one of its ends, that doesn't exist -> cannot assign it in HPD
             }
 
-            var isCableConnection = P8ImportParser.GetIntAttributeValue(e, P8PropertyIds.ConnectionAssociation.Name, -1) == 1;
+            var isCableConnection = P8ImportParser.GetIntAttributeValue(e, P8PropertyIds.ConnectionAssociation.Name, -1) == (int)Enums.ConnectionAssociation.Cable;
             var connection = isCableConnection ? new CableConnection() : new Connection();
             ParseBasicProperties(e, connection);
             connection.IsCableConnection = isCableConnection;
@@ -51,7 +51,7 @@ namespace QUADATO.Harness.PlatformCore.ImportParser
             connection.Source = sourceName;
             connection.SourceConnectionEnd = new ConnectionEnd
             {
-                Function = (FunctionReference)sourceDeviceWithPinId.Item1,
+                Function = sourceDeviceWithPinId.Item1,
                 StrippingLength = P8ImportParser.GetAttributeValue(e, P8PropertyIds.SourceStrippingLength.Name),
                 ConnectionPointDesignation = sourceDeviceWithPinId.Item2.ConnectionPointDesignationString
             };
@@ -59,7 +59,7 @@ namespace QUADATO.Harness.PlatformCore.ImportParser
             connection.Target = targetName;
             connection.TargetConnectionEnd = new ConnectionEnd
             {
-                Function = (FunctionReference)targetDeviceWithPinId.Item1,
+                Function = targetDeviceWithPinId.Item1,
                 StrippingLength = P8ImportParser.GetAttributeValue(e, P8PropertyIds.TargetStrippingLength.Name),
                 ConnectionPointDesignation = targetDeviceWithPinId.Item2.ConnectionPointDesignationString
             };
@@ -69,7 +69,7 @@ namespace QUADATO.Harness.PlatformCore.ImportParser
 
             if (connection.IsCableConnection && cableDefinitions.TryGetValue(connection.FullDt, out var cableDefinition))
             {
-                ((CableConnection)connection).CableDefinition = (FunctionReference)cableDefinition;
+                ((CableConnection)connection).CableDefinition = cableDefinition;
             }
 
             return connection;

@@ -36,9 +36,9 @@ namespace QUADATO.Harness.PlatformCore.ImportParser
             if (!UnzipFile(path)) return null;
 
             var functions = new FunctionParser().ParseFunctions(LoadPlatformFile(IOTools.Build(_path, FunctionFile)));
-            var functionsList = functions.GetOnlyValidP8Objects().ToList();
-            List<Function> parentFunctions = FunctionsGrouping.GetListOfParents(FunctionsGrouping.GroupFunctionsToHarnessObjects(functionsList));
-            var parsedConnections = new ConnectionParser().ParseConnections(functions, LoadPlatformFile(IOTools.Build(_path, ConnectionFile)), functionsList);
+            var validFunctions = functions.GetOnlyValidP8Objects().ToList();
+            List<Function> parentFunctions = FunctionsGrouping.GetListOfParents(FunctionsGrouping.GroupFunctionsToHarnessObjects(validFunctions));
+            var parsedConnections = new ConnectionParser().ParseConnections(functions, LoadPlatformFile(IOTools.Build(_path, ConnectionFile)), validFunctions);
 
             return new PlatformObjects
             {
@@ -95,7 +95,7 @@ namespace QUADATO.Harness.PlatformCore.ImportParser
 
                     string content = Encoding.UTF8.GetString(decompressedFileStream.ToArray());
 
-                    int index = content.IndexOf("<?xml", Encoding.UTF8.GetPreamble().Length, StringComparison.Ordinal); //toto je zacatek connection filu uvnitr tohoto exchange file
+                    int connectionFileStart = content.IndexOf("<?xml", Encoding.UTF8.GetPreamble().Length, StringComparison.Ordinal); //toto je zacatek connection filu uvnitr tohoto exchange file
 
                     _path = TempFileManager.CreateTempDir();
 
@@ -105,10 +105,10 @@ namespace QUADATO.Harness.PlatformCore.ImportParser
                         return false;
                     }
 
-                    if (index > 0)
+                    if (connectionFileStart > 0)
                     {
-                        File.WriteAllText(IOTools.Build(_path, FunctionFile), content.Substring(0, index));
-                        File.WriteAllText(IOTools.Build(_path, ConnectionFile), content.Substring(index));
+                        File.WriteAllText(IOTools.Build(_path, FunctionFile), content.Substring(0, connectionFileStart));
+                        File.WriteAllText(IOTools.Build(_path, ConnectionFile), content.Substring(connectionFileStart));
                     }
                     else
                     {
