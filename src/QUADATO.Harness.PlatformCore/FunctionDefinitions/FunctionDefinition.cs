@@ -53,8 +53,8 @@ namespace QUADATO.Harness.PlatformCore.FunctionDefinitions
 
         public static readonly FunctionDefinition Invalid = new FunctionDefinition(0, -1, -1);
 
-        public bool IsVariable => Group == 99;
-        public bool IsGraphics => Group == 98;
+        public bool IsVariable => Group == (int)FuncDefGroup.Variable;
+        public bool IsGraphics => Group == (int)FuncDefGroup.Graphic;
 
         public bool IsValidWithAssignedPins(IEnumerable<PinInfo> pinInfos)
         {
@@ -80,10 +80,10 @@ namespace QUADATO.Harness.PlatformCore.FunctionDefinitions
         {
             switch (pinProperty)
             {
-                case PinProperty.Level: return Category == 100;
-                case PinProperty.Plug: return Category == 300 || Category == 1302;
-                case PinProperty.CPD: return Category == 100 || Category == 103 || Category == 101;
-                case PinProperty.ContactCoilIndex: return (Category == 200 || Category == 202 || Category == 201 || Category == 203 || Category == 204);
+                case PinProperty.Level: return Category == (int)FuncDefCategory.Terminal;
+                case PinProperty.Plug: return Category == (int)FuncDefCategory.PlcConnectionPoint || Category == (int)FuncDefCategory.DeviceConnectionPoint;
+                case PinProperty.CPD: return Category == (int)FuncDefCategory.Terminal || Category == (int)FuncDefCategory.Connector || Category == (int)FuncDefCategory.Pin;
+                case PinProperty.ContactCoilIndex: return (Category == (int)FuncDefCategory.Coil || Category == (int)FuncDefCategory.ContactNC || Category == (int)FuncDefCategory.ContactNO || Category == (int)FuncDefCategory.ChangeOverContact || Category == (int)FuncDefCategory.ProtectiveCircuit);
                 case PinProperty.TerminalPinDesignation: return true;
                 default: return true;
             }
@@ -126,11 +126,10 @@ namespace QUADATO.Harness.PlatformCore.FunctionDefinitions
 
         public FunctionDefinition Clone()
         {
-            var result = new FunctionDefinition(Category, Group, Id)
+            return new FunctionDefinition(Category, Group, Id)
             {
                 ConnectionPoints = ConnectionPoints.Select(p => p.Clone() as Pin).ToArray()
             };
-            return result;
         }
 
         public override bool Equals(object obj)

@@ -27,14 +27,14 @@ namespace QUADATO.Harness.PlatformCore.FunctionDefinitions
 
         private static Dictionary<int, Dictionary<int, Dictionary<int, FunctionDefinition>>> CreateLookup()
         {
-            var temp = new Dictionary<int, Dictionary<int, Dictionary<int, FunctionDefinition>>>();
+            var lookup = new Dictionary<int, Dictionary<int, Dictionary<int, FunctionDefinition>>>();
 
             foreach (var fd in FunctionDefinitions.Generated.FunctionDefinitions.Instance)
             {
-                GetOrCreate(GetOrCreate(temp, fd.Category),fd.Group)[fd.Id] = fd;
+                GetOrCreate(GetOrCreate(lookup, fd.Category),fd.Group)[fd.Id] = fd;
             }
 
-            return temp;
+            return lookup;
         }
 
         private static T GetOrCreate<T>(Dictionary<int, T> dictionary, int key) where T : new()
