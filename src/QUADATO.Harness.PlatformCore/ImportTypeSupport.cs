@@ -96,36 +96,36 @@ namespace QUADATO.Harness.PlatformCore
             if (importTypeFromProductGroup != ImportType.Undefined
                 && type != CategoryType.Assembly
                 && type != CategoryType.FlatCable
-                && objectBase.FunctionCategory != 22)
+                && objectBase.FunctionCategory != EDtFunctionCategoryType.EDtWireHarness)
             {
                 return importTypeFromProductGroup;
             }
 
             // if we could not decide the import type from the product group then resort to the definition
-            var connection = objectBase as Function;
+            var function = objectBase as Function;
 
-            if (connection != null)
+            if (function != null)
             {
                 // for ElVisuLink connections we have to decide by the function definition category
-                if (connection.FunctionCategory == 100 ||
-                    connection.FunctionCategory == 102)
+                if (function.FunctionCategory == (int)FuncDefCategory.Terminal ||
+                    function.FunctionCategory == (int)FuncDefCategory.TerminalStrip)
                 {
-                    return CategoryToImportType.TryGet((FuncDefCategory)connection.FunctionCategory);
+                    return CategoryToImportType.TryGet((FuncDefCategory)function.FunctionCategory);
                 }
             }
 
             // in connections the useful function definition is stored in the parent and not directly in the connection
-            var obj = (Function)connection?.Parent ?? objectBase;
+            var definingObject = (Function)function?.Parent ?? objectBase;
 
 
-            var importType = CategoryToImportType.TryGet((FuncDefCategory)obj.FunctionCategory);
+            var importType = CategoryToImportType.TryGet((FuncDefCategory)definingObject.FunctionCategory);
 
             if (importType == ImportType.Cable && objectBase?.Articles.Count > 0 && objectBase.Articles[0].ProductSubGroup == ProductSubGroups.RibbonCable)
             {
                 importType = ImportType.FlatCable;
             }
 
-            importType = obj.MainArticle.PartType == PlatformPartType.Assembly ? ImportType.Assembly : importType;
+            importType = definingObject.MainArticle.PartType == PlatformPartType.Assembly ? ImportType.Assembly : importType;
 
             return importType;
         }

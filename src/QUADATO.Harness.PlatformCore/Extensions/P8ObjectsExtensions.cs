@@ -25,7 +25,7 @@ namespace QUADATO.Harness.PlatformCore.Extensions
 
         public static IEnumerable<T> GetOnlyValidP8Objects<T>(this IEnumerable<T> p8Objects) where T : P8ObjectBase
         {
-            return p8Objects.Where(obj => !obj.MarkedForDeletion && obj.HasValidPageTypeForHpd && ((Enums.FuncDefCategory) obj.FunctionCategory).IsSupported());
+            return p8Objects.Where(p8Object => !p8Object.MarkedForDeletion && p8Object.HasValidPageTypeForHpd && ((FuncDefCategory) p8Object.FunctionCategory).IsSupported());
         }
 
         public static IEnumerable<T> GetOnlyValidP8Connections<T>(this IEnumerable<T> p8Connections, List<Function> validSourceTargetFunctions) where T : Connection
@@ -83,12 +83,12 @@ namespace QUADATO.Harness.PlatformCore.Extensions
                     mins.Z = p.Z;
                 }
             }
-            var result2 = new Harness.MathLib.Point3((float)mins.X, (float)mins.Y, (float)mins.Z);
+            var corner = new Harness.MathLib.Point3((float)mins.X, (float)mins.Y, (float)mins.Z);
             if (inMeters)
             {
-                result2 *= 0.001f;
+                corner *= 0.001f;
             }
-            return result2;
+            return corner;
         }
 
         public static HpDFunction3D ToHpDFunction3D(this Quadato.EplApi.DataModel.E3D.Function3D source)
