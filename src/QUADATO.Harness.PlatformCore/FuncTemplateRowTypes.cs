@@ -45,7 +45,7 @@ namespace QUADATO.Harness.PlatformCore
 		private static readonly List<FuncDefId> _connectorDefIds = new List<FuncDefId>
 		{ FuncDefId.PlugForFemalePins, FuncDefId.ConnectionGeneral, FuncDefId.PlugForMalePins };
 
-		private static readonly List<FuncDefId> _deviceConnectionPoint = new List<FuncDefId>
+		private static readonly List<FuncDefId> _deviceConnectionPointDefIds = new List<FuncDefId>
 		{ FuncDefId.All };
 
 		private static readonly List<FuncDefId> _analogSensorDefIds = new List<FuncDefId>
@@ -111,7 +111,7 @@ namespace QUADATO.Harness.PlatformCore
 			{ FuncDefCategory.SafetyFuse, _fuseDefIds },
 			{ FuncDefCategory.Motor, _motorDefIds },
 			{ FuncDefCategory.PlcConnectionPoint, _plcDefIds},
-			{ FuncDefCategory.DeviceConnectionPoint, _deviceConnectionPoint},
+			{ FuncDefCategory.DeviceConnectionPoint, _deviceConnectionPointDefIds},
 			{ FuncDefCategory.AnalogSensor, _analogSensorDefIds},
 			{ FuncDefCategory.DigitalSensor, _digitalSensorDefIds},
 			{ FuncDefCategory.LevelDetector, _levelDetectorDefIds},
@@ -163,7 +163,7 @@ namespace QUADATO.Harness.PlatformCore
 			{ FuncDefCategory.Pin, _pinDefIds },
 			{ FuncDefCategory.Motor, _motorDefIds },
 			{ FuncDefCategory.PlcConnectionPoint, _plcDefIds },
-			{ FuncDefCategory.DeviceConnectionPoint, _deviceConnectionPoint},
+			{ FuncDefCategory.DeviceConnectionPoint, _deviceConnectionPointDefIds},
 		};
 		
 		public static readonly Dictionary<FuncDefCategory, List<FuncDefId>> FuncTemplateSensorSwitchPushbutton = new Dictionary<FuncDefCategory, List<FuncDefId>>

@@ -65,18 +65,18 @@ namespace QUADATO.Harness.PlatformCore
 
 
         private static void SortOrderByPriorities(
-            List<QuadatoPathData> latestSuitableVersion,
+            List<QuadatoPathData> installations,
             IList<string> orderedVariants)
         {
-            latestSuitableVersion.Sort((o, p) =>
+            installations.Sort((first, second) =>
             {
-                var indexOfO = orderedVariants.IndexOf(o.QuadatoVariant);
-                var indexOfp = orderedVariants.IndexOf(p.QuadatoVariant);
-                if (indexOfO > indexOfp)
+                var firstIndex = orderedVariants.IndexOf(first.QuadatoVariant);
+                var secondIndex = orderedVariants.IndexOf(second.QuadatoVariant);
+                if (firstIndex > secondIndex)
                 {
                     return 1;
                 }
-                else if (indexOfO < indexOfp)
+                else if (firstIndex < secondIndex)
                 {
                     return -1;
                 }
