@@ -26,11 +26,11 @@ namespace QUADATO.Harness.PlatformCore
         public static readonly char[] StructureIdentifiers = new[] { '=', '+' };
         public static string GetNameWithoutStructure(string fullName)
         {
-            var lastIndexOfAny = fullName.LastIndexOfAny(StructureIdentifiers);
-            lastIndexOfAny = Math.Max(lastIndexOfAny, fullName.IndexOf(PageFullDTSeparator, StringComparison.InvariantCulture));
-            if (lastIndexOfAny > 0)
+            var nameStart = fullName.LastIndexOfAny(StructureIdentifiers);
+            nameStart = Math.Max(nameStart, fullName.IndexOf(PageFullDTSeparator, StringComparison.InvariantCulture));
+            if (nameStart > 0)
             {
-                return fullName.Substring(lastIndexOfAny);
+                return fullName.Substring(nameStart);
             }
             return fullName;
         }

@@ -113,9 +113,9 @@ namespace QUADATO.Harness.PlatformCore.Extensions
             }
         }
 
-        private static bool HasParentEnclosure(this Quadato.EplApi.DataModel.E3D.Cabinet asEnclosure)
+        private static bool HasParentEnclosure(this Quadato.EplApi.DataModel.E3D.Cabinet cabinet)
         {
-            var parent = asEnclosure as Quadato.EplApi.DataModel.E3D.Placement3D;
+            var parent = cabinet as Quadato.EplApi.DataModel.E3D.Placement3D;
             while ((parent = parent.Parent) != null)
             {
                 if (parent is Quadato.EplApi.DataModel.E3D.Cabinet)
