@@ -53,38 +53,36 @@ namespace QUADATO.Harness.PlatformCore.P8Objects
         public static Article FromP8Article(Quadato.EplApi.DataModel.ArticleReference artRef)
         {
             var result = new Article();
-            var art = artRef.Article;
+            var article = artRef.Article;
             result.PartNumber = P8StorableObject<P8ObjectBase>.GetP8ApiValue(artRef.Properties.ARTICLEREF_PARTNO);
             result.PartVariant = P8StorableObject<P8ObjectBase>.GetP8ApiValue(artRef.Properties.ARTICLEREF_VARIANT);
 
-            var artTypeL = P8StorableObject<P8ObjectBase>.GetP8ApiIntValue(artRef.Properties.ARTICLEREF_PARTTYPE);
-            result.PartType = (PlatformPartType)(artTypeL > 0 && Enum<PlatformPartType>.IsDefined(artTypeL) ? artTypeL : -1);
+            var partType = P8StorableObject<P8ObjectBase>.GetP8ApiIntValue(artRef.Properties.ARTICLEREF_PARTTYPE);
+            result.PartType = partType > 0 && Enum<PlatformPartType>.IsDefined(partType) ? (PlatformPartType)partType : PlatformPartType.Invalid;
 
-            var artPnrTypeL = P8StorableObject<P8ObjectBase>.GetSpecialP8ApiEnumValue(artRef.Properties.ARTICLEREF_ASSIGNMENT);
+            var partAllocation = P8StorableObject<P8ObjectBase>.GetSpecialP8ApiEnumValue(artRef.Properties.ARTICLEREF_ASSIGNMENT);
             result.PartNumberType =
-                (PartAllocation)
-                (Enum<PartAllocation>.IsDefined(artPnrTypeL)
-                    ? artPnrTypeL
-                    : -1);
+                Enum<PartAllocation>.IsDefined(partAllocation)
+                    ? (PartAllocation)partAllocation
+                    : PartAllocation.Invalid;
 
-            var artQty = P8StorableObject<P8ObjectBase>.GetP8ApiIntValue((PropertyValue)artRef.Properties.ARTICLEREF_COUNT);
+            var quantity = P8StorableObject<P8ObjectBase>.GetP8ApiIntValue(artRef.Properties.ARTICLEREF_COUNT);
             result.SubsetLength = ImportSupport.ParseLength(
                 P8StorableObject<P8ObjectBase>.GetP8ApiValue(artRef.Properties.ARTICLE_PARTIAL_LENGTH));
-            result.Quantity = artQty < 0 ? 0 : artQty;
+            result.Quantity = quantity < 0 ? 0 : quantity;
 
-            var artIndex = P8StorableObject<P8ObjectBase>.GetP8ApiIntValue((PropertyValue)artRef.ReferencePos);
-            result.Index = artIndex;
+            result.Index = P8StorableObject<P8ObjectBase>.GetP8ApiIntValue(artRef.ReferencePos);
             result.SortingOnTerminalStrip = P8StorableObject<P8ObjectBase>.GetSpecialP8ApiEnumValue(artRef.Properties.ARTICLEREF_TERMINALSORTCODE);
             result.HarnessGuid = P8StorableObject<P8ObjectBase>.GetP8ApiValue(artRef.Properties.ARTICLEREF_HARNESSPROD_GUID);
 
-            if (art != null)
+            if (article != null)
             {
-                var prodTopGrp = (int)art.Properties.ARTICLE_PRODUCTTOPGROUP;
-                var prodGrp = (int)art.Properties.ARTICLE_PRODUCTGROUP;
-                var prodSubGrp = (int)art.Properties.ARTICLE_PRODUCTSUBGROUP;
-                result.ProductTopGroup = (ProductTopGroups)(Enum<ProductTopGroups>.IsDefined(prodTopGrp) ? prodTopGrp : -1);
-                result.ProductGroup = (ProductGroups)(Enum<ProductGroups>.IsDefined(prodGrp) ? prodGrp : -1);
-                result.ProductSubGroup = (ProductSubGroups)(Enum<ProductSubGroups>.IsDefined(prodSubGrp) ? prodSubGrp : -1);
+                var prodTopGrp = (int)article.Properties.ARTICLE_PRODUCTTOPGROUP;
+                var prodGrp = (int)article.Properties.ARTICLE_PRODUCTGROUP;
+                var prodSubGrp = (int)article.Properties.ARTICLE_PRODUCTSUBGROUP;
+                result.ProductTopGroup = Enum<ProductTopGroups>.IsDefined(prodTopGrp) ? (ProductTopGroups)prodTopGrp : ProductTopGroups.Invalid;
+                result.ProductGroup = Enum<ProductGroups>.IsDefined(prodGrp) ? (ProductGroups)prodGrp : ProductGroups.Invalid;
+                result.ProductSubGroup = Enum<ProductSubGroups>.IsDefined(prodSubGrp) ? (ProductSubGroups)prodSubGrp : ProductSubGroups.Invalid;
             }
 
             return result;
