@@ -15,7 +15,7 @@ namespace QUADATO.Harness.PlatformCore.P8DeletedObjects
 		public void AddFunction(DeletedFunction deletedFunction)
 		{
 			ILookup<string, DeletedFunction> allPlatformIds = this.ToLookup(f => (string)f.ObjectId, f => f);
-			if (!allPlatformIds.Contains((string)deletedFunction.ObjectId))
+			if (!allPlatformIds.Contains(deletedFunction.ObjectId))
 				Add(deletedFunction);
 		}
 	}

@@ -76,7 +76,7 @@ namespace QUADATO.Harness.PlatformCore.P8Objects
             var art = MainArticle;
             return "<O18 "
                    + P8PropertyIds.Build.Name + "=" + SpecialStrVal(BuildNumber)
-                   + P8PropertyIds.P8Id.Name + "=" + SpecialStrVal((string)FullObjectId)
+                   + P8PropertyIds.P8Id.Name + "=" + SpecialStrVal(FullObjectId)
                    + P8PropertyIds.FunctionId.Name + "=" + SpecialStrVal(FunctionId) 
                    + P8PropertyIds.FunctionGroup.Name + "=" + SpecialStrVal(FunctionGroup)
                    + P8PropertyIds.FunctionCategory.Name + "=" + SpecialStrVal(FunctionCategory)

@@ -29,8 +29,7 @@ namespace QUADATO.Harness.PlatformCore.P8Objects
 				if (Function?.GetReference() != null)
 				{
 					var function = Function.GetReference();
-					var pinId = new PinID(function.TerminalPinDesignation, function.PlugDT, function.ContactCoilIndex, function.Level, ConnectionPointDesignation);
-					return pinId;
+					return new PinID(function.TerminalPinDesignation, function.PlugDT, function.ContactCoilIndex, function.Level, ConnectionPointDesignation);
 				}
 				else
 				{

@@ -186,7 +186,7 @@ namespace QUADATO.Harness.PlatformCore.P8Objects
 		public override string ToString()
 		{
 			var orderArticle = MainArticle;
-			string s = "<O17 " +
+			return "<O17 " +
 				P8PropertyIds.Build.Name + " = " + SpecialStrVal(BuildNumber) +
 				P8PropertyIds.P8Id.Name + "=" + SpecialStrVal(FullObjectId) +
 				P8PropertyIds.FunctionId.Name + "=" + SpecialStrVal(FunctionId) +
@@ -207,7 +207,6 @@ namespace QUADATO.Harness.PlatformCore.P8Objects
 				P8PropertyIds.RepresentationType.Name + "=" + SpecialStrVal(PageType.ToString()) +
 				P8PropertyIds.HarnessName.Name + "=" + SpecialStrVal(HarnessName) +
 				"/>";
-			return s;
 		}
 
 		public override bool Match(P8Datum other)
