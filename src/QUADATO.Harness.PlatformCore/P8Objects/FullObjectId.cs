@@ -45,7 +45,7 @@ namespace QUADATO.Harness.PlatformCore.P8Objects
 
         public int P8TypeId => _p8TypeId;
 
-        public bool IsValid => P8ObjectId != NewOrInvalidObjectId && !(P8TypeId == InvalidTypeId);
+        public bool IsValid => P8ObjectId != NewOrInvalidObjectId && P8TypeId != InvalidTypeId;
 
         public bool IsPlatformOrigin => PlatformObjectState.PlatformOrigin == ObjectIdState;
 

@@ -50,7 +50,7 @@ namespace QUADATO.Harness.PlatformCore.P8Objects
 		public override void InitializeToEmpty()
 		{
 			base.InitializeToEmpty();
-			_p8Id = new FullObjectId(-1, -1);
+			_p8Id = new FullObjectId(FullObjectId.InvalidTypeId, FullObjectId.NewOrInvalidObjectId);
 			var empty = StandardFunctionDefinitions.Invalid;
 			FunctionCategory = empty.Category;
 			FunctionGroup = empty.Group;
