@@ -94,11 +94,11 @@ namespace QUADATO.Harness.PlatformCore.P8Objects
             return GetEnumerator();
         }
 
-        public void Add(HpDFunction3DReference r)
+        public void Add(HpDFunction3DReference reference)
         {
-            if (r != null)
+            if (reference != null)
             {
-                _references.Add(r);
+                _references.Add(reference);
             }
         }
 

@@ -26,13 +26,13 @@ namespace QUADATO.Harness.PlatformCore.P8Objects
 
         public override bool Match(P8Datum other)
         {
-            HpDPlacement3D obj = other as HpDPlacement3D;
-            if (obj == null)
+            HpDPlacement3D otherPlacement = other as HpDPlacement3D;
+            if (otherPlacement == null)
             {
                 return false;
             }
 
-            return _uniqueIdentifier == obj._uniqueIdentifier;
+            return _uniqueIdentifier == otherPlacement._uniqueIdentifier;
         }
 
         public static string ExtractId(string originalId)

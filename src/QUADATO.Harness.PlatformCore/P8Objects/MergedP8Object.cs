@@ -39,11 +39,11 @@ namespace QUADATO.Harness.PlatformCore.P8Objects
         public void Merge()
         {
             IEnumerable<P8StorableObject<T>> mainArticleSymbols =
-                P8Objects.Where(obj => obj.MainArticle != null).ToList();
+                P8Objects.Where(p8Object => p8Object.MainArticle != null).ToList();
 
             P8StorableObject<T> selectedP8Object =
-                mainArticleSymbols.FirstOrDefault(obj => obj.HasValidPageTypeForHpd && !obj.MarkedForDeletion) ??
-                mainArticleSymbols.FirstOrDefault(obj => obj.HasValidPageTypeForHpd);
+                mainArticleSymbols.FirstOrDefault(p8Object => p8Object.HasValidPageTypeForHpd && !p8Object.MarkedForDeletion) ??
+                mainArticleSymbols.FirstOrDefault(p8Object => p8Object.HasValidPageTypeForHpd);
 
             if (selectedP8Object != null)
             {
@@ -56,8 +56,8 @@ namespace QUADATO.Harness.PlatformCore.P8Objects
                 MainArticle = mainArticleSymbols.FirstOrDefault()?.MainArticle;
 
                 P8Object =
-                    P8Objects.FirstOrDefault(obj => obj.HasValidPageTypeForHpd && !obj.MarkedForDeletion) ??
-                    P8Objects.FirstOrDefault(obj => obj.HasValidPageTypeForHpd);
+                    P8Objects.FirstOrDefault(p8Object => p8Object.HasValidPageTypeForHpd && !p8Object.MarkedForDeletion) ??
+                    P8Objects.FirstOrDefault(p8Object => p8Object.HasValidPageTypeForHpd);
 
                 ExtraMainArticle = MainArticle != null;
             }

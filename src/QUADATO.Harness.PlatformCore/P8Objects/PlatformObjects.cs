@@ -24,11 +24,11 @@ namespace QUADATO.Harness.PlatformCore.P8Objects
             supportedFuncConn.AddRange(ParentFunctions.EmptyIfNull());
             ParentFunctions.EmptyIfNull().ForEach(function => {
                 supportedFuncConn.AddRange(function.Children);
-                function.Children.ForEach(ls);
-                void ls(Function f)
+                function.Children.ForEach(addDescendants);
+                void addDescendants(Function f)
                 {
                     supportedFuncConn.AddRange(f.Children);
-                    f.Children.ForEach(ls);
+                    f.Children.ForEach(addDescendants);
                 } 
             });
             return new P8ObjectBaseList(supportedFuncConn.Distinct().ToList());
