@@ -331,10 +331,10 @@ namespace QUADATO.Harness.PlatformCore.ProjectProperties
         public static P8PropertyBase GetP8PropertyByName(string name)
         {
             var propertyName = name;
-            var indexString = name.IndexOf("_", StringComparison.Ordinal);
-            int index = -1;
-            if (indexString >= 0 && int.TryParse(name.Substring(indexString + 1), out index))
-                propertyName = name.Substring(0, indexString);
+            var separatorPosition = name.IndexOf("_", StringComparison.Ordinal);
+            int index = P8ProjectIndexedProperty.InvalidIndex;
+            if (separatorPosition >= 0 && int.TryParse(name.Substring(separatorPosition + 1), out index))
+                propertyName = name.Substring(0, separatorPosition);
 
             var baseProperty = _propertyIdsDictionary.GetValueRef(propertyName);
 
