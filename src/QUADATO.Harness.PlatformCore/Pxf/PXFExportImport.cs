@@ -6,8 +6,8 @@ namespace QUADATO.Harness.PlatformCore.Pxf
 {
     public class PXFExportImport
     {
-        private static readonly StringBuilder _sb1 = new StringBuilder(64);
-        private static readonly StringBuilder _sb2 = new StringBuilder(64);
+        private static readonly StringBuilder _nameBuilder = new StringBuilder(64);
+        private static readonly StringBuilder _valueBuilder = new StringBuilder(64);
 
         [DllImport("PXFExportImport.dll", EntryPoint = "decodeNode", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         private static extern PXFStatus DecodeNode(string strNode, StringBuilder strDecoded, uint nMaxSize);
@@ -73,23 +73,23 @@ namespace QUADATO.Harness.PlatformCore.Pxf
           PXFExportImport.AttributeTransformDelegate attributeTransform,
           bool recursive)
         {
-            PXFStatus status2 = PXFStatus.Ok;
+            PXFStatus status = PXFStatus.Ok;
             while (true)
             {
-                status2 = nodeTransform(eIn.Name.LocalName, _sb1, (uint)_sb1.Capacity);
-                if (status2 != PXFStatus.OkConversionDone && status2 != PXFStatus.Ok)
+                status = nodeTransform(eIn.Name.LocalName, _nameBuilder, (uint)_nameBuilder.Capacity);
+                if (status != PXFStatus.OkConversionDone && status != PXFStatus.Ok)
                 {
-                    if (status2 == PXFStatus.MaxSizeTooSmall) _sb1.Capacity *= 2;
+                    if (status == PXFStatus.MaxSizeTooSmall) _nameBuilder.Capacity *= 2;
                     else break;
                 }
                 else break;
             }
 
-            if (status2 != PXFStatus.OkConversionDone && status2 != PXFStatus.Ok)
+            if (status != PXFStatus.OkConversionDone && status != PXFStatus.Ok)
             {
-                throw new PXFException("EncodeNode/DecodeNode returned unexpected status.", status2);
+                throw new PXFException("EncodeNode/DecodeNode returned unexpected status.", status);
             }
-            var name = _sb1.ToString();
+            var name = _nameBuilder.ToString();
             XElement eOut = new XElement(XName.Get(name, eIn.Name.NamespaceName));
             foreach (var attribute in eIn.Attributes())
             {
@@ -97,29 +97,29 @@ namespace QUADATO.Harness.PlatformCore.Pxf
                 string valueIn = attribute.Value;
                 for (; ; )
                 {
-                    EnsureCapacity(_sb1, attrIn);
-                    EnsureCapacity(_sb2, valueIn);
-                    status2 = attributeTransform(eOut.Name.LocalName, attrIn, _sb1, (uint)_sb1.Capacity, valueIn, _sb2, (uint)_sb2.Capacity);
-                    if (status2 != PXFStatus.OkConversionDone && status2 != PXFStatus.Ok)
+                    EnsureCapacity(_nameBuilder, attrIn);
+                    EnsureCapacity(_valueBuilder, valueIn);
+                    status = attributeTransform(eOut.Name.LocalName, attrIn, _nameBuilder, (uint)_nameBuilder.Capacity, valueIn, _valueBuilder, (uint)_valueBuilder.Capacity);
+                    if (status != PXFStatus.OkConversionDone && status != PXFStatus.Ok)
                     {
-                        if (status2 == PXFStatus.MaxSizeTooSmall)
+                        if (status == PXFStatus.MaxSizeTooSmall)
                         {
-                            _sb1.Capacity *= 2;
+                            _nameBuilder.Capacity *= 2;
                             continue;
                         }
-                        if (status2 == PXFStatus.MaxSizeValueTooSmall)
+                        if (status == PXFStatus.MaxSizeValueTooSmall)
                         {
-                            _sb2.Capacity *= 2;
+                            _valueBuilder.Capacity *= 2;
                             continue;
                         }
                     }
                     break;
                 }
-                if (status2 != PXFStatus.OkConversionDone && status2 != PXFStatus.Ok)
+                if (status != PXFStatus.OkConversionDone && status != PXFStatus.Ok)
                 {
-                    throw new PXFException("EncodeAttribute/DecodeAttribute returned unexpected status.", status2);
+                    throw new PXFException("EncodeAttribute/DecodeAttribute returned unexpected status.", status);
                 }
-                eOut.SetAttributeValue(XName.Get(_sb1.ToString(), ""), (object)_sb2.ToString());
+                eOut.SetAttributeValue(XName.Get(_nameBuilder.ToString(), ""), _valueBuilder.ToString());
             }
             
             if (recursive)
