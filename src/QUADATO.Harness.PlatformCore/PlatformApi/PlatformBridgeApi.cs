@@ -42,31 +42,31 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
 
             public static ServerChangeWorker ConnectQuadatoLibToHpDLib(QUADATO.Harness.Core.Library.Connection connection)
             {
-                ServerChangeWorker data = new ServerChangeWorker();
+                ServerChangeWorker worker = new ServerChangeWorker();
 
-                data.LibraryInHpD = SqlServerCredentials.FromConnection(connection);
-                data.Changed = false;
+                worker.LibraryInHpD = SqlServerCredentials.FromConnection(connection);
+                worker.Changed = false;
 
-                if (data.LibraryInHpD != null)
+                if (worker.LibraryInHpD != null)
                 {
-                    data.LibraryInQuadato = PlatformBridgeApi.Instance.GetActiveQuadatoLibrary();
+                    worker.LibraryInQuadato = PlatformBridgeApi.Instance.GetActiveQuadatoLibrary();
 
-                    if (data.LibraryInQuadato != null)
+                    if (worker.LibraryInQuadato != null)
                     {
-                        if (data.LibraryInQuadato.ServerPath != data.LibraryInHpD.ServerPath ||
-                            data.LibraryInQuadato.DatabaseName != data.LibraryInHpD.DatabaseName)
+                        if (worker.LibraryInQuadato.ServerPath != worker.LibraryInHpD.ServerPath ||
+                            worker.LibraryInQuadato.DatabaseName != worker.LibraryInHpD.DatabaseName)
                         {
-                            if (!String.IsNullOrEmpty(data.LibraryInHpD.ServerPath) && !String.IsNullOrEmpty(data.LibraryInHpD.DatabaseName))
+                            if (!String.IsNullOrEmpty(worker.LibraryInHpD.ServerPath) && !String.IsNullOrEmpty(worker.LibraryInHpD.DatabaseName))
                             {
-                                if (data.LibraryInHpD.AuthenticationType == SqlAuthenticationType.SqlWindowsAuthentication)
+                                if (worker.LibraryInHpD.AuthenticationType == SqlAuthenticationType.SqlWindowsAuthentication)
                                 {
-                                    data.Changed = PlatformBridgeApi.Instance.ChangeLibrary(data.LibraryInHpD.ServerPath, data.LibraryInHpD.DatabaseName, null, null);
+                                    worker.Changed = PlatformBridgeApi.Instance.ChangeLibrary(worker.LibraryInHpD.ServerPath, worker.LibraryInHpD.DatabaseName, null, null);
                                 }
                                 else
                                 {
-                                    if (!String.IsNullOrEmpty(data.LibraryInHpD.UserName) && !String.IsNullOrEmpty(data.LibraryInHpD.Password))
+                                    if (!String.IsNullOrEmpty(worker.LibraryInHpD.UserName) && !String.IsNullOrEmpty(worker.LibraryInHpD.Password))
                                     {
-                                        data.Changed = PlatformBridgeApi.Instance.ChangeLibrary(data.LibraryInHpD.ServerPath, data.LibraryInHpD.DatabaseName, data.LibraryInHpD.UserName, data.LibraryInHpD.Password);
+                                        worker.Changed = PlatformBridgeApi.Instance.ChangeLibrary(worker.LibraryInHpD.ServerPath, worker.LibraryInHpD.DatabaseName, worker.LibraryInHpD.UserName, worker.LibraryInHpD.Password);
                                     }
                                 }
                             }
@@ -74,7 +74,7 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
                     }
                 }
 
-                return data;
+                return worker;
             }
 
             public bool Rollback()
@@ -85,13 +85,13 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
                 }
                 if (LibraryInQuadato != null)
                 {
-                    bool res;
+                    bool rolledBack;
                     if (!String.IsNullOrEmpty(LibraryInQuadato.ConnectionString))
                     {
                         Log.Write(
                             "Changing QUADATO library back to " + LibraryInQuadato.ServerPath + "." +
                             LibraryInQuadato.DatabaseName + " using connection string.", Log.VerbosityLevel.INFO);
-                        res = PlatformBridgeApi.Instance.ChangeLibraryWithConnectionString(
+                        rolledBack = PlatformBridgeApi.Instance.ChangeLibraryWithConnectionString(
                             LibraryInQuadato.ConnectionString);
                     }
                     else if (LibraryInQuadato.AuthenticationType != SqlAuthenticationType.SqlAuthentication)
@@ -99,7 +99,7 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
                         Log.Write(
                             "Changing QUADATO library back to " + LibraryInQuadato.ServerPath + "." +
                             LibraryInQuadato.DatabaseName + ".", Log.VerbosityLevel.INFO);
-                        res = PlatformBridgeApi.Instance.ChangeLibrary(
+                        rolledBack = PlatformBridgeApi.Instance.ChangeLibrary(
                             LibraryInQuadato.ServerPath,
                             LibraryInQuadato.DatabaseName,
                             null,
@@ -111,21 +111,21 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
                             "Changing QUADATO library back to " + LibraryInQuadato.ServerPath + "." +
                             LibraryInQuadato.DatabaseName + " using username " + LibraryInQuadato.UserName + ".",
                             Log.VerbosityLevel.INFO);
-                        res = PlatformBridgeApi.Instance.ChangeLibrary(
+                        rolledBack = PlatformBridgeApi.Instance.ChangeLibrary(
                             LibraryInQuadato.ServerPath,
                             LibraryInQuadato.DatabaseName,
                             LibraryInQuadato.UserName,
                             LibraryInQuadato.Password);
                     }
 
-                    if (!res)
+                    if (!rolledBack)
                     {
                         Log.Error(
                             "Changing QUADATO library back to " + LibraryInQuadato.ServerPath + "." +
                             LibraryInQuadato.DatabaseName + " failed.", Log.VerbosityLevel.INFO);
                     }
 
-                    return res;
+                    return rolledBack;
                 }
                 else
                 {
@@ -239,24 +239,24 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
             if (message.Result == Result.Successful && message.Parameters.TryGetValue("ServerPath", out serverPath) &&
                 message.Parameters.TryGetValue("DbName", out dbName))
             {
-                SqlServerCredentials data = new SqlServerCredentials() { ServerPath = serverPath, DatabaseName = dbName };
+                SqlServerCredentials credentials = new SqlServerCredentials() { ServerPath = serverPath, DatabaseName = dbName };
 
                 string connectionString;
                 if (message.Parameters.TryGetValue("ConnString", out connectionString))
                 {
-                    data.ConnectionString = connectionString;
+                    credentials.ConnectionString = connectionString;
                 }
 
                 string userName;
                 if (message.Parameters.TryGetValue("user", out userName))
                 {
-                    data.UserName = userName;
+                    credentials.UserName = userName;
                 }
 
                 string password;
                 if (message.Parameters.TryGetValue("passwd", out password))
                 {
-                    data.Password = password;
+                    credentials.Password = password;
                 }
 
                 string authType;
@@ -264,15 +264,15 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
                 {
                     if (authType == "0")
                     {
-                        data.AuthenticationType = SqlAuthenticationType.SqlWindowsAuthentication;
+                        credentials.AuthenticationType = SqlAuthenticationType.SqlWindowsAuthentication;
                     }
                     else if (authType == "1")
                     {
-                        data.AuthenticationType = SqlAuthenticationType.SqlAuthentication;
+                        credentials.AuthenticationType = SqlAuthenticationType.SqlAuthentication;
                     }
                 }
 
-                return data;
+                return credentials;
             }
             return null;
         }
@@ -368,8 +368,7 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
                     {
                         try
                         {
-                            ConnectionPointsPattern pattern = Serializer.Deserialize<ConnectionPointsPattern>(stream);
-                            return pattern;
+                            return Serializer.Deserialize<ConnectionPointsPattern>(stream);
                         }
                         catch (Exception e)
                         {
@@ -409,9 +408,9 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
                 { "ExportFilename", exportFileNameWithoutExt }
             };
 
-            ServerChangeWorker formWorker = ServerChangeWorker.ConnectQuadatoLibToHpDLib(connection);
+            ServerChangeWorker stepWorker = ServerChangeWorker.ConnectQuadatoLibToHpDLib(connection);
             Message message = PlatformBridgeServer.Instance.ExecuteAction("XGedConvertMacroToStepAction", parameters);
-            formWorker.Rollback();
+            stepWorker.Rollback();
 
             if (message.Result == Result.Successful)
             {
@@ -476,10 +475,10 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
                     if (exportedFilesInFunction.Count > 0)
                     {
                         List<string> addedFilesWithUniqueNames = new List<string>();
-                        exportedFilesInFunction.ForEach(af =>
+                        exportedFilesInFunction.ForEach(exportedFile =>
                         {
                             string exportedFileWithUniqueName = FlexIOBase.BuildPath(exportDir,Guid.NewGuid().ToString());
-                            FlexIOBase.MoveFile(af, exportedFileWithUniqueName, OVER_MODE.OW);
+                            FlexIOBase.MoveFile(exportedFile, exportedFileWithUniqueName, OVER_MODE.OW);
                             addedFilesWithUniqueNames.Add(exportedFileWithUniqueName);
                         });
 
