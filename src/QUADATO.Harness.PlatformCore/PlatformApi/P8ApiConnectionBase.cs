@@ -75,7 +75,7 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
 			return MergedConnection
 				.CreateMergedConnections(ReferencedMergedObjects)
 				.Select(
-					mf => new P8ApiMergedConnection(mf).GetMergedObjects()
+					mergedConnection => new P8ApiMergedConnection(mergedConnection).GetMergedObjects()
 				);
 		}
 

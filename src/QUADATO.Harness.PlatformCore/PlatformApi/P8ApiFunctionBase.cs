@@ -70,14 +70,14 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
 		}
 
 		protected string GetFunctionPropertyValue(Quadato.EplApi.DataModel.Properties.Function functionPropertyName,
-			PropertyValue functionPorpertyValue)
+			PropertyValue functionPropertyValue)
 		{
 			var function = _p8StorableObject as Function;
 			if (function == null) return string.Empty;
 			if (!function.Properties.Exists(functionPropertyName) || function.Properties[functionPropertyName].IsEmpty)
 				return string.Empty;
 
-			return functionPorpertyValue.ToString();
+			return functionPropertyValue.ToString();
 		}
 
 		protected void FillMergedFunctions(P8Objects.Function function, Function funcQuadato)

@@ -11,12 +11,12 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
 
 		protected override PinIdList GetPinIdList()
 		{
-			var terminalPinDesignation = IsApiPropertyValid(Quadato.EplApi.DataModel.Properties.Function.FUNC_PLCPLUG_DESIGNATION_MANUAL)
+			var plugDesignation = IsApiPropertyValid(Quadato.EplApi.DataModel.Properties.Function.FUNC_PLCPLUG_DESIGNATION_MANUAL)
 				? Function.Properties.FUNC_PLCPLUG_DESIGNATION_MANUAL.ToString()
 				: string.Empty;
-			var plugDesignation = string.Empty;
+			var terminalPinDesignation = string.Empty;
 			var connPointDesignations = AllConnectionPointDesignations;
-			return P8ImportParser.AssembleListOfPinIds(plugDesignation, terminalPinDesignation, string.Empty, string.Empty, connPointDesignations);
+			return P8ImportParser.AssembleListOfPinIds(terminalPinDesignation, plugDesignation, string.Empty, string.Empty, connPointDesignations);
 		}
 	}
 }

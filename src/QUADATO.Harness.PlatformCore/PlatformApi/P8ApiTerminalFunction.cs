@@ -43,7 +43,7 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
 		{
 			get
 			{
-				var pinId = GetPinIdList().FirstOrDefault(); ;
+				var pinId = GetPinIdList().FirstOrDefault();
 				return base.FullDeviceTag + P8Separators.BetweenDeviceAndPin + pinId?.TerminalPinDesignation;
 			}
 		}
