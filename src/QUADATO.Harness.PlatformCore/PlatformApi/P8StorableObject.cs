@@ -48,7 +48,7 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
                 if (_p8StorableObject.Properties.Exists(Properties.FunctionBase.FULLDEVICETAG) &&
                     !_p8StorableObject.Properties[Properties.FunctionBase.FULLDEVICETAG].IsEmpty)
                 {
-                    result = (string)_p8StorableObject.Properties[Properties.FunctionBase.FULLDEVICETAG];
+                    result = _p8StorableObject.Properties[Properties.FunctionBase.FULLDEVICETAG];
                 }
 
                 return result;
@@ -78,7 +78,7 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
                 if (_p8StorableObject.Properties.Exists(Properties.Function.HARNESSNAME) &&
                     !_p8StorableObject.Properties[Properties.Function.HARNESSNAME].IsEmpty)
                 {
-                    result = (string)_p8StorableObject.Properties[Properties.Function.HARNESSNAME];
+                    result = _p8StorableObject.Properties[Properties.Function.HARNESSNAME];
                 }
 
                 return result;
@@ -93,7 +93,7 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
                 if (_p8StorableObject.Properties.Exists(Properties.FunctionBase.IDENTDEVICETAG) &&
                     !_p8StorableObject.Properties[Properties.FunctionBase.IDENTDEVICETAG].IsEmpty)
                 {
-                    result = (string)_p8StorableObject.Properties[Properties.FunctionBase.IDENTDEVICETAG];
+                    result = _p8StorableObject.Properties[Properties.FunctionBase.IDENTDEVICETAG];
                 }
 
                 return result;
@@ -108,7 +108,7 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
                 if (_p8StorableObject.Properties.Exists(Properties.FunctionBase.IDENTDEVICETAGWITHOUTPROJECTSTRUCTURE) &&
                     !_p8StorableObject.Properties[Properties.FunctionBase.IDENTDEVICETAGWITHOUTPROJECTSTRUCTURE].IsEmpty)
                 {
-                    result = (string)_p8StorableObject.Properties[Properties.FunctionBase.IDENTDEVICETAGWITHOUTPROJECTSTRUCTURE];
+                    result = _p8StorableObject.Properties[Properties.FunctionBase.IDENTDEVICETAGWITHOUTPROJECTSTRUCTURE];
                 }
 
                 return result;
@@ -123,7 +123,7 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
                 if (_p8StorableObject.Properties.Exists(Properties.FunctionBase.VISIBLEDEVICETAG) &&
                     !_p8StorableObject.Properties[Properties.FunctionBase.VISIBLEDEVICETAG].IsEmpty)
                 {
-                    result = (string)_p8StorableObject.Properties[Properties.FunctionBase.VISIBLEDEVICETAG];
+                    result = _p8StorableObject.Properties[Properties.FunctionBase.VISIBLEDEVICETAG];
                 }
 
                 return result;
@@ -149,7 +149,7 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
                 if (_p8StorableObject.Properties.Exists(Properties.FunctionBase.FULLNAME) &&
                     !_p8StorableObject.Properties[Properties.FunctionBase.FULLNAME].IsEmpty)
                 {
-                    result = (string)_p8StorableObject.Properties[Properties.FunctionBase.FULLNAME];
+                    result = _p8StorableObject.Properties[Properties.FunctionBase.FULLNAME];
                 }
 
                 return result;
@@ -164,7 +164,7 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
                 if (_p8StorableObject.Properties.Exists(Properties.Option.OPTGROUP) &&
                     !_p8StorableObject.Properties[Properties.Option.OPTGROUP].IsEmpty)
                 {
-                    result = (string)_p8StorableObject.Properties[Properties.Option.OPTGROUP];
+                    result = _p8StorableObject.Properties[Properties.Option.OPTGROUP];
                 }
 
                 return result;
@@ -179,7 +179,7 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
                 if (_p8StorableObject.Properties.Exists(Properties.Function.TERMINALDEVICEPOSITION) &&
                     !_p8StorableObject.Properties[Properties.Function.TERMINALDEVICEPOSITION].IsEmpty)
                 {
-                    result = (string)_p8StorableObject.Properties[Properties.Function.TERMINALDEVICEPOSITION];
+                    result = _p8StorableObject.Properties[Properties.Function.TERMINALDEVICEPOSITION];
                 }
 
                 return result;
@@ -205,7 +205,7 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
         {
             get
             {
-                return (int)_p8StorableObject.ObjectIdentifier;
+                return _p8StorableObject.ObjectIdentifier;
             }
         }
 
@@ -213,7 +213,7 @@ namespace QUADATO.Harness.PlatformCore.PlatformApi
         {
             get
             {
-                return (int)_p8StorableObject.TypeIdentifier;
+                return _p8StorableObject.TypeIdentifier;
             }
         }
 
