@@ -13,7 +13,7 @@ namespace QUADATO.Harness.PlatformCore.XmlElements
         {
             if (useGlobalBuildNumber)
             {
-                AddAttribute(P8PropertyIds.Build, 14007.ToString());
+                AddAttribute(P8PropertyIds.Build, PlatformUtils.HpdexSupportedRevision.ToString());
             }
         }
 

@@ -10,9 +10,9 @@ namespace QUADATO.Harness.PlatformCore.XmlElements
         {
             AddAttribute("Name", "~data_configurator");
             AddAttribute("Type", "DataConfiguratorMacro");
-            AddAttribute("Version", PlatformUtils.LeastSupportedVersion.ToString(2) + "." + 14007);
+            AddAttribute("Version", PlatformUtils.LeastSupportedVersion.ToString(2) + "." + PlatformUtils.HpdexSupportedRevision);
             AddAttribute("PxfVersion", "1.23");
-            AddAttribute("SchemaVersion", "1.7.{0}".FormatMe(14007));
+            AddAttribute("SchemaVersion", "1.7.{0}".FormatMe(PlatformUtils.HpdexSupportedRevision));
             AddAttribute("Source", "", true);
             AddAttribute("SourceProject", "", true);
             AddAttribute("Description", "", true);
